@@ -1,0 +1,10 @@
+/*
+ * Contract for producing a Sequence and reporting a length through getLength.
+ */
+using UnityEngine;
+
+public interface ISequenceGenerator 
+{
+	Sequence getSequence();
+	int getLength();
+}

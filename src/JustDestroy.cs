@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class JustDestroy : MonoBehaviour {
+    public void deleteMe()
+    {
+        Destroy(gameObject);
+    }
+}

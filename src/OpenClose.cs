@@ -1,0 +1,19 @@
+using UnityEngine;
+
+public class OpenClose : MonoBehaviour {
+
+	float quantity = 2.2f;
+	public int dirX, dirY;
+	float factor = -0.01f;
+	// Update is called once per frame
+	void Update () {
+		Vector3 vect = this.transform.position - new Vector3 (dirX * factor, dirY * factor, 0);
+		transform.position = vect;
+
+		quantity += factor;
+
+		if (quantity <= 0  ||  quantity >= 2.2f) {
+			factor = -factor;
+		}
+	}
+}

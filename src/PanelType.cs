@@ -1,0 +1,8 @@
+/// <summary>
+/// Distinguishes the two panel kinds, gold and silver.
+/// </summary>
+public enum PanelType
+{
+	gold,
+	silver
+}

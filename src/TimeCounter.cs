@@ -1,0 +1,65 @@
+using UnityEngine;
+using UnityEngine.UI;
+
+public class TimeCounter : MonoBehaviour
+{
+	[SerializeField]
+	private Text _counterText = null;
+	[SerializeField]
+	private DailyGiftHandler parent = null;
+
+	private float timerDurationInSeconds = 43200;
+	private System.DateTime startTime = System.DateTime.Now;
+
+	private float previousTime = 0;
+
+	private void Update ()
+	{
+		float remainingSeconds = getRemainingSeconds ();
+		if (remainingSeconds > 0) {
+			if ((int)remainingSeconds != (int)previousTime) {
+			_counterText.text = formatTime (getRemainingSeconds ());
+			}
+			previousTime = remainingSeconds;
+		} 
+	}
+	 
+	private string formatTime(float remainingTime){
+
+		int hours = (int)Mathf.Floor (remainingTime / 3600);
+		int minutes = (int)Mathf.Floor ((remainingTime - (hours*3600)) / 60);
+		int seconds = (int)Mathf.Floor (remainingTime - (hours*3600) - (minutes * 60));
+
+		string formattedTime = (hours < 10 ? "0" + hours : "" + hours) + ":" + (minutes < 10 ? "0" + minutes : ""+minutes) + ":" + (seconds < 10 ? "0" + (int)seconds : ""+(int)seconds);
+
+		return formattedTime;
+	}
+
+	public void setStartTime(System.DateTime _time){
+		startTime = _time;
+	}
+
+	public float getElapsedSeconds(){
+		return (float)System.DateTime.Now.Subtract (startTime).TotalSeconds;
+	}
+
+	public bool isStartInTheFuture ()
+	{
+		float sec = getRemainingSeconds ();
+		return sec > timerDurationInSeconds;
+	}
+
+	public bool isTimerElapsed(){
+		float sec = getRemainingSeconds ();
+		return sec <= 0;
+	}
+
+	public float getRemainingSeconds ()
+	{
+		return (float)timerDurationInSeconds - getElapsedSeconds ();
+	}
+
+	public string getFormattedDuration(){
+		return formatTime (timerDurationInSeconds);
+	}
+}
