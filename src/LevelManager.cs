@@ -451,7 +451,7 @@ public class LevelManager : CubeManager
         }
         //generate runner part in function of last token (not transparent for each face).
         Vector3 _characterPos = this.character.transform.position;
-        Token _characterDirection = this.character.getOrientationVector(Token.transparent);
+        Vector3 _characterDirection = this.character.getOrientationVector(Token.transparent);
         generatePart.generateRunnerPart(_characterPos, _characterDirection);
 
         character.gameOver();

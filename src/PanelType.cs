@@ -4,5 +4,7 @@
 public enum PanelType
 {
 	gold,
-	silver
+	silver,
+	Complete,
+	UnComplete
 }

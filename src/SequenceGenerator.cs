@@ -62,14 +62,14 @@ public class RoomDescription : IRoomGenerator {
     private Token[] ma_doorsColor = { Token.white, Token.white, Token.white, Token.white };
     private Token[] ma_tokensColor = { Token.white, Token.white, Token.white, Token.white, Token.white, Token.white, Token.white };
 
-    public RoomDescription(RoomRule _rule, Token[] _a_doorsColor = null, Token[] _a_tokensColor = null) {
+    public RoomDescription(RoomRule _rule, Token[] _a_doorsColor = null, params Token[] _a_tokensColor) {
         m_rule = _rule;
 
         if (_a_doorsColor != null) {
             ma_doorsColor = _a_doorsColor;
         }
 
-        if (_a_tokensColor != null) {
+        if (_a_tokensColor != null && _a_tokensColor.Length > 0) {
             ma_tokensColor = _a_tokensColor;
         } else {
             this.defaultTokenColors();
@@ -682,7 +682,7 @@ public class RoomFromFuncs : IRoomGenerator {
         m_tokensColor = _tokensColor;
     }
 
-    public RoomFromFuncs(RoomRule _roomRules, RoomDoorFunc _delegate_doors, Token[] _tokensColor = null)
+    public RoomFromFuncs(RoomRule _roomRules, RoomDoorFunc _delegate_doors, params Token[] _tokensColor)
     {
         m_delegate_rules = () => {
             return _roomRules;
@@ -708,7 +708,7 @@ public class RoomFromFuncs : IRoomGenerator {
 
 public partial class SequenceFromExpRule : ISequenceGenerator 
 {
-    public SequenceFromExpRule(string expRule) { }
+    public SequenceFromExpRule(string expRule) { m_sequence = parseRule(expRule); }
 }
 
 public class SequenceFromFunc : ISequenceGenerator {

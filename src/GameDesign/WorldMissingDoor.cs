@@ -15,7 +15,7 @@ namespace GameDesign {
 
         Token[] roomDesign = { Token.white, Token.white, Token.white, Token.white };
         TokenHandle direction = Token.right;
-        roomDesign[direction.getDirection()] = Token.transparent;
+        roomDesign[(int)direction.getDirection()] = Token.transparent;
 
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { direction }), roomDesign));
 
@@ -28,7 +28,7 @@ namespace GameDesign {
 
         Token[] roomDesign = { Token.white, Token.white, Token.white, Token.white };
         TokenHandle direction = TokenHandle.getRandomDirection(_randomGenerator);
-        roomDesign[direction.getDirection()] = Token.transparent;
+        roomDesign[(int)direction.getDirection()] = Token.transparent;
 
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { direction }), roomDesign));
 
@@ -42,7 +42,7 @@ namespace GameDesign {
         Token[] roomDesign = { Token.white, Token.white, Token.white, Token.white };
         TokenHandle direction = TokenHandle.getRandomDirection(_randomGenerator);
         TokenHandle invDirection = TokenHandle.inverse(direction);
-        roomDesign[invDirection.getDirection()] = Token.transparent;
+        roomDesign[(int)invDirection.getDirection()] = Token.transparent;
 
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { Token.not, direction }), roomDesign));
 
@@ -68,7 +68,7 @@ namespace GameDesign {
         TokenHandle invDirection = TokenHandle.inverse(direction);
         
         Token[] roomDesign = { Token.white, Token.white, Token.white, Token.white };
-        roomDesign[direction.getDirection()] = Token.transparent;
+        roomDesign[(int)direction.getDirection()] = Token.transparent;
 
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { direction, Token.or, invDirection }), roomDesign));
 
@@ -106,7 +106,7 @@ namespace GameDesign {
 
         TokenHandle color = TokenHandle.getRandomColor(_randomGenerator);
         Token[] roomDesign = { Token.transparent, Token.transparent, Token.transparent, Token.transparent };
-        roomDesign[direction.getDirection()] = color;
+        roomDesign[(int)direction.getDirection()] = color;
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { direction, Token.and, Token.not, color }), roomDesign, new Token[] { color, color, Token.white, color}));
 
         return result;
@@ -125,7 +125,7 @@ namespace GameDesign {
 
         Token[] roomDesign = { Token.white, Token.white, Token.white, Token.white };
         TokenHandle direction = Token.right;
-        roomDesign[direction.getDirection()] = Token.transparent;
+        roomDesign[(int)direction.getDirection()] = Token.transparent;
 
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { Token.not, Token.not, direction }), roomDesign));
 
@@ -138,7 +138,7 @@ namespace GameDesign {
 
         Token[] roomDesign = { Token.white, Token.white, Token.white, Token.white };
         TokenHandle direction = TokenHandle.getRandomDirection(_randomGenerator);
-        roomDesign[direction.getDirection()] = Token.transparent;
+        roomDesign[(int)direction.getDirection()] = Token.transparent;
 
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { Token.not, Token.not, direction }), roomDesign));
 
@@ -152,7 +152,7 @@ namespace GameDesign {
         Token[] roomDesign = { Token.white, Token.white, Token.white, Token.white };
         TokenHandle direction = TokenHandle.getRandomDirection(_randomGenerator);
         TokenHandle invDirection = TokenHandle.inverse(direction);
-        roomDesign[direction.getDirection()] = Token.transparent;
+        roomDesign[(int)direction.getDirection()] = Token.transparent;
 
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { Token.not, Token.not, direction, Token.or, Token.not, Token.not, invDirection }), roomDesign));
 
@@ -166,7 +166,7 @@ namespace GameDesign {
         Token[] roomDesign = { Token.white, Token.white, Token.white, Token.white };
         TokenHandle direction = TokenHandle.getRandomDirection(_randomGenerator);
         TokenHandle invDirection = TokenHandle.inverse(direction);
-        roomDesign[direction.getDirection()] = Token.transparent;
+        roomDesign[(int)direction.getDirection()] = Token.transparent;
 
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { Token.not, Token.not, direction, Token.or, Token.not, Token.not, invDirection }), roomDesign));
 
@@ -193,8 +193,8 @@ namespace GameDesign {
         Sequence result = new Sequence();
 
         Token[] roomDesign = { Token.transparent, Token.transparent, Token.transparent, Token.transparent };
-        roomDesign[direction.getDirection()] = Token.white;
-        roomDesign[direction2.getDirection()] = Token.white;
+        roomDesign[(int)direction.getDirection()] = Token.white;
+        roomDesign[(int)direction2.getDirection()] = Token.white;
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { Token.not, direction, Token.and, Token.not, direction2 }), roomDesign));
 
         return result;
@@ -207,8 +207,8 @@ namespace GameDesign {
         Sequence result = new Sequence();
 
         Token[] roomDesign = { Token.transparent, Token.transparent, Token.transparent, Token.transparent };
-        roomDesign[direction.getDirection()] = Token.white;
-        roomDesign[direction2.getDirection()] = Token.white;
+        roomDesign[(int)direction.getDirection()] = Token.white;
+        roomDesign[(int)direction2.getDirection()] = Token.white;
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { Token.not, direction, Token.and, Token.not, direction2 }), roomDesign));
 
         return result;
@@ -226,7 +226,7 @@ namespace GameDesign {
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { direction }), roomDesign));
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { Token.not, invDirection }), roomDesign));
 
-        roomDesign[direction.getDirection()] = Token.transparent;
+        roomDesign[(int)direction.getDirection()] = Token.transparent;
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { Token.not, Token.not, direction }), roomDesign));
 
         return result;
@@ -245,7 +245,7 @@ namespace GameDesign {
 
         TokenHandle direction = Token.right;
         Token[] roomDesign = { Token.transparent, Token.transparent, Token.transparent, Token.transparent};
-        roomDesign[direction.getDirection()] = Token.white;
+        roomDesign[(int)direction.getDirection()] = Token.white;
 
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { Token.not, Token.not, Token.not, direction }), roomDesign));
 
@@ -259,7 +259,7 @@ namespace GameDesign {
         Sequence result = new Sequence();
 
         Token[] roomDesign = { Token.white, Token.white, Token.white, Token.white };
-        roomDesign[invDirection.getDirection()] = Token.transparent;
+        roomDesign[(int)invDirection.getDirection()] = Token.transparent;
 
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { Token.not, Token.not, Token.not, direction }), roomDesign));
 
@@ -285,7 +285,7 @@ namespace GameDesign {
         Sequence result = new Sequence();
 
         Token[] roomDesign = { Token.white, Token.white, Token.white, Token.white };
-        roomDesign[direction.getDirection()] = Token.transparent;
+        roomDesign[(int)direction.getDirection()] = Token.transparent;
 
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { direction, Token.or, Token.not, Token.not, Token.not, invDirection }), roomDesign));
 
@@ -301,7 +301,7 @@ namespace GameDesign {
         Token[] roomDesign = { Token.white, Token.white, Token.white, Token.white };
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { Token.not, Token.not, direction }), roomDesign));
 
-        roomDesign[direction.getDirection()] = Token.transparent;
+        roomDesign[(int)direction.getDirection()] = Token.transparent;
         result.addRoom(new RoomDescription(new RoomRule(new List<Token> { Token.not, Token.not, direction }), roomDesign));
 
         return result;

@@ -1,0 +1,14 @@
+/*
+ * For colour-blind players: writes a door's colour as a word in the sibling UI Text, nothing for
+ * a white door.
+ */
+using UnityEngine;
+using UnityEngine.UI;
+
+public class DoorColorBlindIndic : MonoBehaviour
+{
+	public void setup(Token _color)
+	{
+		GetComponent<Text>().text = (_color == Token.white) ? string.Empty : new TokenHandle(_color).getText();
+	}
+}
