@@ -11,7 +11,7 @@ using UnityEngine.UI;
 
 public static class Commands
 {
-	static bool quitSent;
+	static bool quitSent, paused;
 
 	// runs one command and returns the screen after it (or a one-line error)
 	public static string Execute(string line)
@@ -33,14 +33,15 @@ public static class Commands
 					Input.SetKey(KeyCode.Escape, false);
 					Engine.Step();
 					break;
-				case "wait": Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
-				case "pause": Engine.Broadcast("OnApplicationPause", true); Engine.Step(); break;
-				case "resume": Engine.Broadcast("OnApplicationPause", false); Engine.Step(); break;
+				// a paused application runs no frames until it resumes
+				case "wait": if (!paused) Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
+				case "pause": paused = true; Engine.Broadcast("OnApplicationPause", true); break;
+				case "resume": paused = false; Engine.Broadcast("OnApplicationPause", false); Engine.Step(); break;
 				case "quit": Application.Quit(); break;
 				case "screen": break;
 				case "ctrl":
 					Input.SetKey(KeyCode.LeftControl, true);
-					try { return Execute(arg); }
+					try { return Execute(arg ?? ""); }
 					finally { Input.SetKey(KeyCode.LeftControl, false); }
 				default:
 					int dot = parts[0].LastIndexOf('.');
@@ -147,7 +148,7 @@ public static class Commands
 	// the game: the room's rule, its doors and colours, the room counter, the lives
 	static void Room(StringBuilder s, Room room)
 	{
-		s.AppendLine("room: " + room.roomText.text + (room.lieImage != null && room.lieImage.activeInHierarchy ? " (a lie)" : "")
+		s.AppendLine("room: " + room.roomText.text.Replace("\n", " / ") + (room.lieImage != null && room.lieImage.activeInHierarchy ? " (a lie)" : "")
 			+ (room.mb_hasTimer ? " timer " + room.closingTimer.ToString("0.0", CultureInfo.InvariantCulture) + "/" + room.closingDuration.ToString("0.0", CultureInfo.InvariantCulture) : ""));
 		s.AppendLine("doors: " + string.Join(", ", room.getDoors().Where(d => d.isActiveAndEnabled && !d.hidden).Select(d => d.getDirection() + " " + d.getTokenColor())));
 		if (room.mtxt_roomLeft.gameObject.activeInHierarchy) s.AppendLine("rooms left: " + room.mtxt_roomLeft.text);

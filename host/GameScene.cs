@@ -4,6 +4,7 @@
 // builds the first room with the doors the rooms collected and the camera LevelManager found).
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using static Make;
 
@@ -15,10 +16,10 @@ public static class GameScene
 	{
 		Transform prefabs = PrefabRoot().transform;
 
-		GameObject cam = Obj("MainCamera", null, "MainCamera");
-		Camera mainCamera = Add<Camera>(cam);
-		Add<ColorBlinker>(cam);
+		// the camera whose colour LevelManager sets (ColorBlinker.get adds the blinker to it) and the event system
+		// SwipeScript asks about a finger's position
 		Add<Camera>(Obj("BackgroundCamera", null, "BackgroundCamera"));
+		Add<EventSystem>(Obj("EventSystem"));
 
 		// the cube, its centre half a side under the runner; room i on face i (0 top, 1 -z, 2 +z, 3 +x, 4 -x, 5 bottom),
 		// as CubeController's room indices (down 1, up 2, right 3, left 4, back 5) say
@@ -64,8 +65,6 @@ public static class GameScene
 		controler.animationLength = 0.3f;
 		controler.m_stepSource = Add<AudioSource>(player);
 		controler.m_teleportSource = Add<AudioSource>(player);
-		controler.m_validate = Add<AudioSource>(player);
-		controler.ml_validatingSound = new List<AudioClip>();
 
 		// the pieces the runner breaks into
 		GameObject part = Obj("RunnerPart", prefabs);
@@ -124,7 +123,9 @@ public static class GameScene
 		Set(gameOverPanel, "shareButton", share);
 		Set(gameOverPanel, "shopButton", ButtonObj("InGameShopButton", gameOver.transform));
 		Set(gameOverPanel, "noAdButton", ButtonObj("InGameRemoveAdButton", gameOver.transform));
-		GameObject gameOverNumberPanel = Panel("GameOverNumberPanel", ui, false);
+		// active but clear: LevelManager colours its first text before showing it
+		GameObject gameOverNumberPanel = Panel("GameOverNumberPanel", ui, true);
+		gameOverNumberPanel.GetComponent<CanvasGroup>().alpha = 0f;
 		Text gameOverNumber = Label("GameOverNumber", gameOverNumberPanel.transform);
 
 		// continue after a game over: a life, a purchase or a video, before the counter ends
@@ -151,12 +152,14 @@ public static class GameScene
 		Set(endLevel, "unlocked", Label("EndUnlocked", transition.transform));
 		Set(endLevel, "firstLevelReward", Label("EndFirstLevelReward", transition.transform));
 		GameObject speedUp = Panel("SpeedUpPanel", ui, false);
-		GameObject loading = Panel("LoadingBeforeAd", ui, true);
+		GameObject loading = Panel("LoadingBeforeAd", ui, false);
 
 		// the rewind's overlay: FadeByMaterial fades its material and its renderer, and switches both off at Start
 		GameObject rewind = UI("RewindPanel", ui);
 		FadeByMaterial rewindPanel = Add<FadeByMaterial>(rewind);
-		Set(rewindPanel, "myImage", Add<CanvasRenderer>(rewind));
+		CanvasRenderer rewindRenderer = Add<CanvasRenderer>(rewind);
+		rewindRenderer.SetAlpha(0f);
+		Set(rewindPanel, "myImage", rewindRenderer);
 		Add<Image>(rewind);
 
 		// the in-game shop: the life packs the Purchaser sells from a shop, and the restore button
@@ -207,7 +210,6 @@ public static class GameScene
 		GameObject root = Obj("RootManager");
 		RootManager rootManager = Add<RootManager>(root);
 		rootManager.levelManager = levelManager;
-		rootManager.mainCamera = mainCamera;
 		Add<SwipeScript>(root).rootManager = rootManager;
 		levelManager.rootManager = rootManager;
 	}
@@ -231,7 +233,7 @@ public static class GameScene
 		Image bigIndic = Add<Image>(UI("BigIndicator", canvas.transform));
 		GameObject roomLeft = UI("RoomLeft", canvas.transform);
 		room.mtxt_roomLeft = Label("RoomLeftText", roomLeft.transform);
-		room.lieImage = UI("LieImage", canvas.transform);
+		room.lieImage = UI("LieImage", canvas.transform, null, false);
 		Fade(canvas, bigIndic);
 		Fade(canvas, room.mtxt_roomLeft);
 		Fade(canvas, Add<Image>(room.lieImage));
@@ -243,7 +245,9 @@ public static class GameScene
 	{
 		GameObject go = Obj(name, room, "Door");
 		go.transform.localPosition = position;
-		Add<SphereCollider>(go).isTrigger = true;
+		SphereCollider trigger = Add<SphereCollider>(go);
+		trigger.isTrigger = true;
+		trigger.radius = 0.25f;
 		GameObject block = Obj("DoorBlock", go.transform);
 		DoorGlow glow = Add<DoorGlow>(block);
 		glow._doorPlanes = new List<GameObject>();
@@ -275,6 +279,7 @@ public static class GameScene
 	static GameObject ButtonObj(string name, Transform parent)
 	{
 		GameObject go = UI(name, parent);
+		Add<Image>(go);
 		Add<Button>(go);
 		return go;
 	}

@@ -10,6 +10,15 @@ public static class MenuScene
 	{
 		Transform prefabs = PrefabRoot().transform;
 
+		// the Indicator first: its Start makes the dots that WorldManager's Start shows
+		Transform ui = UI("Canvas", null, "UIPanel").transform;
+		Add<Canvas>(ui.gameObject);
+		Indicator indicator = Add<Indicator>(UI("Indicator", ui));
+		GameObject dot = UI("WorldDot", prefabs);
+		Fade(dot, Add<Image>(UI("Dot", dot.transform)));
+		Fade(dot, Add<Image>(UI("CurrentDot", dot.transform)));
+		indicator._indicator = dot;
+
 		GameObject cam = Obj("MainCamera", null, "MainCamera");
 		WorldManager wm = Add<WorldManager>(cam);
 		wm.mainCamera = Add<Camera>(cam);
@@ -17,20 +26,12 @@ public static class MenuScene
 		wm.backgroundCamera = Add<Camera>(Obj("BackgroundCamera", null, "BackgroundCamera"));
 		wm._adHandler = AdHandler(prefabs);
 		wm._worldMenuItem = WorldMenuPrefab(prefabs);
-
-		Transform ui = UI("Canvas", null, "UIPanel").transform;
-		Add<Canvas>(ui.gameObject);
 		wm._fogController = Fog(ui).gameObject;
 
 		wm.worldTitle = Label("WorldTitle", ui);
 		GameObject back = UI("BackButton", ui);
 		Fade(back, Add<Image>(back));
 		wm.g_backButton = back;
-		Indicator indicator = Add<Indicator>(UI("Indicator", ui));
-		GameObject dot = UI("WorldDot", prefabs);
-		Fade(dot, Add<Image>(UI("Dot", dot.transform)));
-		Fade(dot, Add<Image>(UI("CurrentDot", dot.transform)));
-		indicator._indicator = dot;
 		wm._indicatorController = indicator.gameObject;
 
 		// home: scores, audio, free life by video, daily gift, share
@@ -42,11 +43,10 @@ public static class MenuScene
 		Transform audio = UI("AudioButton", home.transform).transform;
 		wm._iconOn = Add<Image>(UI("AudioOn", audio)).gameObject;
 		wm._iconOff = Add<Image>(UI("AudioOff", audio)).gameObject;
-		UI("ShareButton", home.transform).AddComponent<Button>();
+		UI("ShareButton", home.transform);
 		GameObject freeLife = Panel("FreeLifePanel", home.transform, true);
 		GameObject videoButton = UI("ContinueButtonWithVideo", freeLife.transform);
 		ContinueButton continueButton = Add<ContinueButton>(videoButton);
-		Add<Button>(videoButton);
 		Set(continueButton, "messageText", Label("FreeLifeMessage", videoButton.transform).gameObject);
 		Set(continueButton, "heartAnimator", Add<Animator>(UI("Heart", videoButton.transform)));
 		Set(continueButton, "parentPanel", freeLife.GetComponent<PanelAlpha>());

@@ -1,5 +1,5 @@
 // The start: registers the three scenes, loads scene 0 as the engine would, then runs typed commands
-// (one a line, see Commands) until the end of input or a quit, printing the screen after each.
+// (one a line, see Commands) until a quit or the end of the input, printing the screen after each.
 using System;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -24,5 +24,7 @@ public static class Program
 		{
 			if (line.Trim().Length > 0) Console.WriteLine(Commands.Execute(line));
 		}
+		// the end of the input closes the game as quit does
+		if (!Engine.QuitRequested) Commands.Execute("quit");
 	}
 }

@@ -1,6 +1,6 @@
 /*
  * For colour-blind players: writes a door's colour as a word in the sibling UI Text, nothing for
- * a white door.
+ * a white or transparent door.
  */
 using UnityEngine;
 using UnityEngine.UI;
@@ -9,6 +9,6 @@ public class DoorColorBlindIndic : MonoBehaviour
 {
 	public void setup(Token _color)
 	{
-		GetComponent<Text>().text = (_color == Token.white) ? string.Empty : new TokenHandle(_color).getText();
+		GetComponent<Text>().text = (_color == Token.white || _color == Token.transparent) ? string.Empty : new TokenHandle(_color).getText();
 	}
 }

@@ -15,7 +15,8 @@ public class EndLevelPanel : MonoBehaviour
 
 	public void setUp(PanelType _type, bool _willUnlockWorld, bool _isFirstLevel)
 	{
-		title.text = i18n.t((_type == PanelType.gold) ? "end.gold" : "end.silver");
+		// CubeManager passes Complete when the level was finished with a continue (complete 2).
+		title.text = i18n.t((_type == PanelType.Complete) ? "end.silver" : "end.gold");
 		unlocked.text = i18n.t("end.unlock");
 		unlocked.gameObject.SetActive(_willUnlockWorld);
 		firstLevelReward.text = i18n.t("end.lives");

@@ -254,7 +254,7 @@ public class GameRoomGenerator
             default:
                 return 1.0f;
         }
-        minimumTime = (minimumTime < 0.6f) ? minimumTime : 0.6f;
+        minimumTime = (minimumTime < 0.6f) ? 0.6f : minimumTime;
         return minimumTime;
     }
 

@@ -60,6 +60,8 @@ public static class LevelData
 	public static List<List<LevelDef>> getLevelsDef(Randomizer _randomizer) {
 		return new List<List<LevelDef>> {
 			new List<LevelDef> {
+				new LevelDef(WorldDir.level0_roomCount, WorldDir.level0(_randomizer), f_levelWeight),
+				new LevelDef(WorldDir.level0_roomCount, WorldDir.level0(_randomizer), f_levelWeight),
 				new LevelDef(WorldDir.level0_roomCount, WorldDir.level0(_randomizer), f_levelWeight) },
 			new List<LevelDef> {
 				new LevelDef(WorldNot.level0_roomCount, WorldNot.level0(_randomizer), f_levelWeight),

@@ -470,7 +470,7 @@ public class LevelManager : CubeManager
             if (roomCounter > score)
             {
                 gameOverHighscore.gameObject.SetActive(true);
-                gameOverPanelNumber.GetComponentsInChildren<Text>()[0].color = new Color(1f, 0.76876265f, 0.16176468f, 1f);
+                gameOverPanelNumber.GetComponentsInChildren<Text>(true)[0].color = new Color(1f, 0.76876265f, 0.16176468f, 1f);
                 LevelData.addScore(roomCounter);
                 SocialGameHandler.sendScore(roomCounter);
                 if (_adHandler != null)
@@ -484,7 +484,7 @@ public class LevelManager : CubeManager
             }
             else
             {
-                gameOverPanelNumber.GetComponentsInChildren<Text>()[0].color = Color.white;
+                gameOverPanelNumber.GetComponentsInChildren<Text>(true)[0].color = Color.white;
             }
         }
         //send internal data on room count, level and world count

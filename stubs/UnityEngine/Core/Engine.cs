@@ -96,7 +96,7 @@ namespace UnityEngine
 		public static void Broadcast(string message, params object[] args)
 		{
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
-				if (!b.m_destroyed && b.isActiveAndEnabled)
+				if (!b.m_destroyed && b.gameObject.activeInHierarchy)
 					Send(b, message, args);
 		}
 
