@@ -77,29 +77,13 @@ public static class GameScene
 
 		Transform ui = UI("Canvas").transform;
 		Add<Canvas>(ui.gameObject);
-		FogController fog = Add<FogController>(Obj("Fog"));
-		fog._background = Add<Image>(UI("FogBackground", ui));
-		fog._animatedFog = Add<SpriteRenderer>(Obj("AnimatedFog", fog.transform));
+		FogController fog = Fog(ui);
 
 		Text levelTitle = Label("LevelTitle", ui);
 		cubeController.mtxt_notice = Label("Notice", ui);
 
 		// lives, the video button of the first room, the reward
-		GameObject lives = UI("Lives", ui);
-		LifeHandler lifeHandler = Add<LifeHandler>(lives);
-		Set(lifeHandler, "lifeText", Label("LifeText", lives.transform));
-		Set(lifeHandler, "continueButton", Panel("FreeLifePanel", ui, false));
-		GameObject heart = UI("FlyingHeart", prefabs);
-		Add<Image>(heart);
-		Set(lifeHandler, "_heartToHeart", heart);
-		Set(lifeHandler, "_panelToAttachTo", lives);
-		GameObject reward = Panel("RewardPanel", ui, false);
-		RewardPanel rewardPanel = Add<RewardPanel>(reward);
-		Set(rewardPanel, "lifeHandler", lifeHandler);
-		Set(rewardPanel, "message", Label("RewardMessage", reward.transform));
-		Set(rewardPanel, "quantity", Label("RewardQuantity", reward.transform));
-		Set(rewardPanel, "nextIn", Label("RewardNextIn", reward.transform));
-		Set(lifeHandler, "rewardPanel", rewardPanel);
+		LifeHandler lifeHandler = Lives(ui, Panel("FreeLifePanel", ui, false), out RewardPanel rewardPanel);
 
 		// the first room's tutorial: a panel, then the hand that shows the swipe up
 		GameObject tutorialPanel = UI("TutorialPanel", ui, null, false);
@@ -163,17 +147,7 @@ public static class GameScene
 		Add<Image>(rewind);
 
 		// the in-game shop: the life packs the Purchaser sells from a shop, and the restore button
-		GameObject store = Panel("StorePanel", ui, false);
-		StorePanel storePanel = Add<StorePanel>(store);
-		GameObject products = UI("Products", store.transform);
-		Set(storePanel, "products", products);
-		Set(storePanel, "storeButtons", new[] {
-			StoreButton(products.transform, "SmallLifePack", "smallLifePack"),
-			StoreButton(products.transform, "MediumLifesPack", "mediumLifesPack"),
-			StoreButton(products.transform, "LargeLifesPack", "largeLifesPack"),
-			StoreButton(products.transform, "ExtralargeLifesPack", "extralargeLifesPack") });
-		Set(storePanel, "restoreButton", StoreButton(products.transform, "RestoreButton", "restore"));
-		Set(storePanel, "message", Label("StoreMessage", store.transform));
+		StorePanel storePanel = Store(ui);
 
 		GameObject managers = Obj("LevelManager");
 		LevelManager levelManager = Add<LevelManager>(managers);
@@ -282,16 +256,5 @@ public static class GameScene
 		Add<Image>(go);
 		Add<Button>(go);
 		return go;
-	}
-
-	static StoreButton StoreButton(Transform parent, string name, string productId)
-	{
-		GameObject go = UI(name, parent);
-		StoreButton button = Add<StoreButton>(go);
-		button.productId = productId;
-		Set(button, "_prizeText", Label("Price", go.transform));
-		Set(button, "_titleText", Label("Title", go.transform));
-		Set(button, "_dataText", Label("Description", go.transform));
-		return button;
 	}
 }
