@@ -22,6 +22,9 @@ public static class Play
 		Console.SetOut(s_out);
 		Engine.Reset();
 		UnityPurchasing.paidForTests = false;
+		Social.scores.Clear();
+		Social.achievements.Clear();
+		Social.user.authenticated = false;
 		// what a new process of the game would hold
 		LevelData.loaded = false;
 		LevelData.lt_levelType = LevelType.story;
@@ -32,12 +35,23 @@ public static class Play
 		LevelData.si_finishedLevel_complete = 3;
 		LevelData.audio_on = true;
 		LevelData.colorBlind_on = false;
-		foreach (string field in new[] { "paused", "quitSent" })
-			typeof(Commands).GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)?.SetValue(null, false);
+		Clear(typeof(Commands), "paused", "quitSent");
+		Clear(typeof(Purchaser), "m_StoreController", "m_StoreExtensionProvider");
+		Clear(typeof(i18n), "m_pack");
 		Program.RegisterScenes();
 		SceneManager.LoadScene(0);
 		Engine.Step();
 		return Commands.Screen();
+	}
+
+	// a static field back to its default, as a new process of the game has it
+	static void Clear(Type _type, params string[] _fields)
+	{
+		foreach (string field in _fields)
+		{
+			System.Reflection.FieldInfo f = _type.GetField(field, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static);
+			f.SetValue(null, f.FieldType.IsValueType ? Activator.CreateInstance(f.FieldType) : null);
+		}
 	}
 
 	// the game started and waited into the home screen of the menu
