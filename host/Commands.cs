@@ -19,6 +19,8 @@ public static class Commands
 		string[] parts = line.Trim().Split(new[] { ' ' }, 2);
 		string arg = parts.Length > 1 ? parts[1].Trim() : null;
 		string error = null;
+		// a paused application takes no input and runs no frames until it resumes
+		if (paused && !new[] { "wait", "pause", "resume", "quit", "screen" }.Contains(parts[0])) return "error: the application is paused (resume first)";
 		try
 		{
 			switch (parts[0])
@@ -33,7 +35,6 @@ public static class Commands
 					Input.SetKey(KeyCode.Escape, false);
 					Engine.Step();
 					break;
-				// a paused application runs no frames until it resumes
 				case "wait": if (!paused) Engine.Run(float.Parse(arg, CultureInfo.InvariantCulture)); break;
 				case "pause": paused = true; Engine.Broadcast("OnApplicationPause", true); break;
 				case "resume": paused = false; Engine.Broadcast("OnApplicationPause", false); Engine.Step(); break;

@@ -93,6 +93,7 @@ namespace UnityEngine
 				Step(frameDelta);
 		}
 
+		// application messages reach every behaviour of an active object, disabled ones too, as in Unity
 		public static void Broadcast(string message, params object[] args)
 		{
 			foreach (MonoBehaviour b in s_behaviours.ToArray())
