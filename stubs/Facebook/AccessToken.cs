@@ -8,6 +8,6 @@ namespace Facebook.Unity
 	{
 		public static AccessToken CurrentAccessToken { get; internal set; }
 
-		public IEnumerable<string> Permissions { get; private set; }
+		public IEnumerable<string> Permissions { get; }
 	}
 }

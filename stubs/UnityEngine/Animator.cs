@@ -24,9 +24,6 @@ namespace UnityEngine
 
 		public void SetBool(string name, bool value) => m_parameters[name] = value;
 		public void SetInteger(string name, int value) => m_parameters[name] = value;
-		// host and tests: the parameters set
-		public bool GetBool(string name) => m_parameters.TryGetValue(name, out object v) && (bool)v;
-		public int GetInteger(string name) => m_parameters.TryGetValue(name, out object v) ? (int)v : 0;
 
 		public void SetTrigger(string name) => m_states[0] = name;
 		public void Play(string stateName, int layer, float normalizedTime) => m_states[layer] = stateName;

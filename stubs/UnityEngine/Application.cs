@@ -19,9 +19,8 @@ namespace UnityEngine
 
 	public static class Application
 	{
-		// host settings
-		public static string bundleIdentifier { get; set; } = "com.company.game";
-		public static string version { get; set; } = "1.0";
+		public static string bundleIdentifier { get; } = "com.company.game";
+		public static string version { get; } = "1.0";
 
 		public static int targetFrameRate { get; set; } = -1;
 
@@ -120,9 +119,9 @@ namespace UnityEngine
 
 	public static class Screen
 	{
-		// fixed, set by the host
-		public static int width { get; set; } = 1080;
-		public static int height { get; set; } = 1920;
+		// fixed
+		public static int width { get; } = 1080;
+		public static int height { get; } = 1920;
 	}
 
 	public static class SystemInfo

@@ -1,7 +1,4 @@
-// Stands in for UnityEngine.GUI, GUIStyle, GUIStyleState and TextAnchor: nothing is drawn, GUI.Label
-// records the label's text in GUI.labels, which the host reads and clears.
-using System.Collections.Generic;
-
+// Stands in for UnityEngine.GUI, GUIStyle, GUIStyleState and TextAnchor: nothing is drawn.
 namespace UnityEngine
 {
 	public enum TextAnchor { UpperLeft = 0 }
@@ -20,9 +17,6 @@ namespace UnityEngine
 
 	public static class GUI
 	{
-		// host: the labels drawn since the host last cleared it
-		public static readonly List<string> labels = new List<string>();
-
-		public static void Label(Rect position, string text, GUIStyle style) => labels.Add(text);
+		public static void Label(Rect position, string text, GUIStyle style) { }
 	}
 }

@@ -1,5 +1,5 @@
-// Stands in for UnityEngine.Input (+Touch, TouchPhase, KeyCode): the host sets axes, keys, touches
-// and the mouse position between frames; Engine.Step calls BeginFrame, Engine.Reset calls Clear.
+// Stands in for UnityEngine.Input (+Touch, TouchPhase, KeyCode): the host sets axes and keys between
+// frames (there are no touches, the mouse stays at the origin); Engine.Step calls BeginFrame, Engine.Reset calls Clear.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -10,13 +10,6 @@ namespace UnityEngine
 
 	public struct Touch
 	{
-		public Touch(int fingerId, TouchPhase phase, Vector2 position)
-		{
-			this.fingerId = fingerId;
-			this.phase = phase;
-			this.position = position;
-		}
-
 		public int fingerId { get; }
 		public TouchPhase phase { get; }
 		public Vector2 position { get; }
@@ -31,14 +24,12 @@ namespace UnityEngine
 		public static float GetAxis(string axisName) => s_axes.TryGetValue(axisName, out float value) ? value : 0f;
 		public static bool GetKey(KeyCode key) => s_held.Contains(key);
 		public static bool GetKeyDown(KeyCode key) => s_down.Contains(key);
-		public static Vector3 mousePosition { get; private set; }
+		public static Vector3 mousePosition { get; }
 		public static int touchCount => s_touches.Length;
 		public static Touch[] touches => (Touch[])s_touches.Clone();
 
 		// host setters: each stays until changed
 		public static void SetAxis(string axisName, float value) => s_axes[axisName] = value;
-		public static void SetMousePosition(Vector3 position) => mousePosition = position;
-		public static void SetTouches(params Touch[] touches) => s_touches = (Touch[])touches.Clone();
 
 		// GetKey while held; GetKeyDown in the first frame after the press
 		public static void SetKey(KeyCode key, bool held)
@@ -60,8 +51,6 @@ namespace UnityEngine
 			s_held.Clear();
 			s_pressed.Clear();
 			s_down.Clear();
-			s_touches = new Touch[0];
-			mousePosition = Vector3.zero;
 		}
 	}
 }

@@ -27,7 +27,6 @@ namespace UnityEngine
 		readonly Dictionary<string, float> m_floats = new Dictionary<string, float>();
 		internal Renderer m_owner;
 
-		// host: a material asset
 		public Material() { }
 
 		public Material(Material source)
@@ -40,7 +39,6 @@ namespace UnityEngine
 		public void SetColor(string name, Color value) => m_colors[name] = value;
 		public Color GetColor(string name) => m_colors.TryGetValue(name, out Color value) ? value : default;
 		public void SetFloat(string name, float value) => m_floats[name] = value;
-		public float GetFloat(string name) => m_floats.TryGetValue(name, out float value) ? value : 0f;
 	}
 
 	public class Renderer : Component

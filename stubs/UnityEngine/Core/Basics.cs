@@ -18,15 +18,14 @@ namespace UnityEngine
 
 	public static class Time
 	{
-		internal static float s_deltaTime, s_unscaledDeltaTime, s_time, s_unscaledTime;
+		internal static float s_deltaTime, s_time, s_unscaledTime;
 		internal static bool s_inFixedStep;
 		static float s_timeScale = 1f;
 
 		public static float time { get { return s_time; } }
 		public static float deltaTime { get { return s_inFixedStep ? fixedDeltaTime : s_deltaTime; } }
-		public static float unscaledDeltaTime { get { return s_unscaledDeltaTime; } }
 		public static float unscaledTime { get { return s_unscaledTime; } }
-		public static float fixedDeltaTime { get; set; } = 0.02f;
+		public static float fixedDeltaTime { get; } = 0.02f;
 		public static float timeScale { get { return s_timeScale; } set { s_timeScale = Math.Max(0f, value); } }
 	}
 

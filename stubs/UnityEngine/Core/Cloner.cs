@@ -9,7 +9,7 @@ namespace UnityEngine
 {
 	internal static class Cloner
 	{
-		internal static Object Clone(Object original, (Vector3 position, Quaternion rotation)? pose)
+		internal static Object Clone(Object original, (Vector3 position, Quaternion rotation) pose)
 		{
 			if (!original)
 				throw new ArgumentException("The Object you want to instantiate is null.");
@@ -26,8 +26,8 @@ namespace UnityEngine
 			root.name = source.name + "(Clone)";
 			foreach ((Component from, Component to) in pairs)
 				CopyFields(from, to, map);
-			root.m_transform.m_localPosition = pose?.position ?? source.m_transform.position;
-			root.m_transform.m_localRotation = pose?.rotation ?? source.m_transform.rotation;
+			root.m_transform.m_localPosition = pose.position;
+			root.m_transform.m_localRotation = pose.rotation;
 			if (root.activeInHierarchy)
 				Engine.Activate(root);
 			return map[original];

@@ -1,5 +1,5 @@
 // Stands in for Unity's engine core: the player loop (frames, life cycle messages, coroutines, destruction, scene
-// loads). Engine itself is not Unity API: it is the host's side of the engine (see the contract).
+// loads). Engine itself is not Unity API: it is the host's side of the engine.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -19,7 +19,6 @@ namespace UnityEngine
 		static int s_loading; // while a scene is built, Awake and OnEnable wait until it is complete, as in a scene load
 		static float s_fixedTime;
 		internal static string s_sceneName = "";
-		internal static int s_sceneIndex = -1;
 
 		public static bool QuitRequested { get; internal set; }
 		public static int FrameCount { get; private set; }
@@ -38,8 +37,7 @@ namespace UnityEngine
 			Physics.Reset();
 			s_pendingScene = -1;
 			s_sceneName = "";
-			s_sceneIndex = -1;
-			Time.s_time = Time.s_unscaledTime = Time.s_deltaTime = Time.s_unscaledDeltaTime = s_fixedTime = 0f;
+			Time.s_time = Time.s_unscaledTime = Time.s_deltaTime = s_fixedTime = 0f;
 			Time.timeScale = 1f;
 			FrameCount = 0;
 			Input.Clear();
@@ -50,7 +48,6 @@ namespace UnityEngine
 		{
 			FrameCount++;
 			Input.BeginFrame();
-			Time.s_unscaledDeltaTime = deltaTime;
 			Time.s_deltaTime = deltaTime * Time.timeScale;
 			Time.s_time += Time.s_deltaTime;
 			Time.s_unscaledTime += deltaTime;
@@ -298,7 +295,6 @@ namespace UnityEngine
 					DestroyNow(go);
 			Compact();
 			s_sceneName = scene.name;
-			s_sceneIndex = index;
 			s_loading++;
 			try
 			{

@@ -32,8 +32,6 @@ namespace UnityEngine
 
 		public static bool operator !=(Object x, Object y) { return !(x == y); }
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && !this; }
-		public override int GetHashCode() { return base.GetHashCode(); }
-		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
 		public static void Destroy(Object obj) { Engine.QueueDestroy(obj); }
 
@@ -52,8 +50,6 @@ namespace UnityEngine
 		}
 
 		public static T[] FindObjectsOfType<T>() where T : Object { return new List<T>(Engine.LiveObjects<T>()).ToArray(); }
-
-		public static T Instantiate<T>(T original) where T : Object { return (T)Cloner.Clone(original, null); }
 
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
