@@ -1,5 +1,6 @@
 // Stands in for UnityEngine.Application, Screen, SystemInfo and the enums they answer with
-// (RuntimePlatform, SystemLanguage, NetworkReachability): they describe this machine.
+// (RuntimePlatform, SystemLanguage, NetworkReachability): they describe this machine, but for the
+// screen (a fixed phone-sized 1080x1920) and the graphics device (none: nothing is drawn).
 using System;
 using System.Buffers.Binary;
 using System.Globalization;

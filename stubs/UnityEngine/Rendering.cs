@@ -1,6 +1,6 @@
 // Stands in for UnityEngine's rendering-side types (Camera, Renderer, MeshRenderer, SpriteRenderer,
 // Material, RenderTexture, Canvas, CanvasGroup, CanvasRenderer, RectTransformUtility): nothing is
-// drawn, they hold their state.
+// drawn, they hold their state; a world point's screen point is its own x and y.
 using System.Collections.Generic;
 
 namespace UnityEngine
