@@ -11,6 +11,12 @@ public class GameTests
 	static Room RoomNow() { return Play.Find<CubeController>().getCurrentRoom(); }
 	static RoomDescription Rule() { return Make.Get<RoomDescription>(Manager(), "m_currentRoom"); }
 
+	// the same colour but for the rounding of a colour transition
+	static void SameColor(Color _expected, Color _actual)
+	{
+		Assert.Equal(new[] { _expected.r, _expected.g, _expected.b, _expected.a }, new[] { _actual.r, _actual.g, _actual.b, _actual.a }, (x, y) => Mathf.Abs(x - y) < 0.001f);
+	}
+
 	// what a player who reads the rule does for a good (or a bad) move: a door of that kind, else stay until the timer ends
 	static string Move(bool _good)
 	{
@@ -196,8 +202,8 @@ public class GameTests
 		// endless level 0 has five rooms: the sixth room takes level 1's colours
 		Pass(5);
 		Play.Do("wait 1");
-		Assert.Equal(LevelData.getLevelColors(1)[0].ToString(), GameObject.FindWithTag("BackgroundCamera").GetComponent<Camera>().backgroundColor.ToString());
-		Assert.Equal(LevelData.getLevelColors(1)[3].ToString(), Play.Find<CubeController>().theCube.GetComponent<MeshRenderer>().material.color.ToString());
+		SameColor(LevelData.getLevelColors(1)[0], GameObject.FindWithTag("BackgroundCamera").GetComponent<Camera>().backgroundColor);
+		SameColor(LevelData.getLevelColors(1)[3], Play.Find<CubeController>().theCube.GetComponent<MeshRenderer>().material.color);
 		// 32 rooms passed: the speed-up panel, then rooms a tenth shorter
 		Pass(27);
 		Assert.Contains("SpeedUpPanel", Play.Screen());
