@@ -118,6 +118,9 @@ public static class MenuScene
 		return go;
 	}
 
+	// the fixed key of each cube's difficulty labels, as LevelCubeMenu.initialize reads it
+	static readonly string[] DifficultyKeys = { "world.easy", "world.medium", "world.hard" };
+
 	// the unlocked canvas first, the locked one second: LevelCubeMenu indexes their CrossFadeAlphas so
 	static GameObject Cube(WorldMenu world, string name, int difficulty)
 	{
@@ -131,6 +134,7 @@ public static class MenuScene
 		Add<Canvas>(cube.unlockedCanvas);
 		cube.mtxt_roomCount = Label("RoomCount", cube.unlockedCanvas.transform);
 		cube.mtxt_roomDifficultyUnlocked = Label("Difficulty", cube.unlockedCanvas.transform);
+		Add<UITextTranslation>(cube.mtxt_roomDifficultyUnlocked.gameObject).ms_translationKey = DifficultyKeys[difficulty];
 		Fade(cube.unlockedCanvas, cube.mtxt_roomCount, cube.mtxt_roomDifficultyUnlocked);
 		GameObject glow = UI("Glow", cube.unlockedCanvas.transform);
 		Add<Image>(glow);
@@ -138,6 +142,7 @@ public static class MenuScene
 		cube.lockedCanvas = UI("Locked", go.transform);
 		Add<Canvas>(cube.lockedCanvas);
 		cube.mtxt_roomDifficultyLocked = Label("Difficulty", cube.lockedCanvas.transform);
+		Add<UITextTranslation>(cube.mtxt_roomDifficultyLocked.gameObject).ms_translationKey = DifficultyKeys[difficulty];
 		cube.mtxt_infoOnLockClick = Label("Info", cube.lockedCanvas.transform);
 		Fade(cube.lockedCanvas, cube.mtxt_roomDifficultyLocked, cube.mtxt_infoOnLockClick);
 		cube._cube = Obj("Cube", go.transform);

@@ -31,7 +31,7 @@ public class FadeByMaterial : MonoBehaviour {
             gameObject.SetActive(false);
             desactivateNow = false;
         }
-        if (animationTimer <= animationDuration)
+        if (animationTimer < animationDuration)
         {
             animationTimer += Time.deltaTime;
             float _alpha = 0;

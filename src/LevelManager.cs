@@ -788,12 +788,6 @@ public class LevelManager : CubeManager
     {
         if (forced)
         {
-            if (_fbTracker != null)
-            {
-                _fbTracker.LogContinue(1, LevelData.lt_levelType, LevelData.si_selectedWorld,
-                    LevelData.si_selectedLevel, LevelData.si_currentRoom, "Game Over");
-                PlayerStatistics.addContinue(LevelData.lt_levelType, LevelData.si_selectedWorld, LevelData.si_selectedLevel);
-            }
             lifeHandler.hideContinueButton();
             LevelData.si_finishedLevel_complete = 2; //Has played at least one retry
             yield return new WaitForSeconds(0.3f);

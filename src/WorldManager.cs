@@ -546,7 +546,7 @@ public class WorldManager : RootManager
 		swipeAllowed = false;
 		if (LevelData.getUnlockedWorld () [_selectedWorld] [_finishedLevel] < 2
 			|| (LevelData.getUnlockedWorld () [_selectedWorld] [_finishedLevel] == 2 && _finishedLevel_complete == 3)) {
-			StartCoroutine ("showValidateLevel", new float[] { (float)_finishedLevel, _delay, _finishedLevel_complete });
+			StartCoroutine ("showValidateLevel", new float[] { (float)_finishedLevel, _delay, _finishedLevel_complete, _selectedWorld });
 			LevelData.validateLevel (_selectedWorld, _finishedLevel, _finishedLevel_complete);
 			unlockAchivement (_finishedLevel, _selectedWorld);
 			if (_adHandler != null && _adHandler.GetComponent<FacebookTracking> () != null) {
@@ -568,7 +568,7 @@ public class WorldManager : RootManager
 		if (LevelData.willUnlockLevel(_selectedWorld, _finishedLevel))
 		{
 			StartCoroutine(showUnlockLevel(new float[] {_finishedLevel + 1,
-														_delay}));
+														_delay, _selectedWorld}));
 			LevelData.unlockLevel(_selectedWorld, _finishedLevel + 1 );
 			_delay = _delay + 1f;
 		}
@@ -618,12 +618,12 @@ public class WorldManager : RootManager
 
 	public IEnumerator showUnlockLevel(float[] _levelAndDelay){
 		yield return new WaitForSeconds(_levelAndDelay[1]);
-		mgo_worldGameObject[currentWorld].GetComponent<WorldMenu>().unlockLevel((int)_levelAndDelay[0]);
+		mgo_worldGameObject[(int)_levelAndDelay[2]].GetComponent<WorldMenu>().unlockLevel((int)_levelAndDelay[0]);
 	}
 
 	public IEnumerator showValidateLevel(float[] _levelAndDelay){
 		yield return new WaitForSeconds(_levelAndDelay[1]);
-		mgo_worldGameObject[currentWorld].GetComponent<WorldMenu> ().validateLevel((int)_levelAndDelay[0], (int)_levelAndDelay[2]);
+		mgo_worldGameObject[(int)_levelAndDelay[3]].GetComponent<WorldMenu> ().validateLevel((int)_levelAndDelay[0], (int)_levelAndDelay[2]);
 	}
 
 	public IEnumerator showUnlockWorld(float[] _worldAndDelay){

@@ -2,6 +2,7 @@
 // finishing a level, endless mode, pause and resume, colour-blind indicators; and a second endless game over.
 using System.Collections.Generic;
 using System.Globalization;
+using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
@@ -129,7 +130,9 @@ public class GameTests
 		Assert.Contains("Counter: 7", Play.Screen());
 		// a life: the panels go, the runner's pieces rewind under the rewind overlay, then the same room again
 		string rule = RoomNow().roomText.text;
-		Play.Do("ContinuePanel.continueGame", "wait 1");
+		string s = Play.Do("ContinuePanel.continueGame", "wait 1");
+		Assert.Single(Regex.Matches(s, "\\[analytics\\] Continue 1 "));
+		Assert.Equal(1, PlayerStatistics.GetLevelContinue(1, 0));
 		Assert.Equal(0, LevelData.getLives());
 		Assert.DoesNotContain("GameOverPanel", Play.Screen());
 		Assert.Matches("images: .*RewindPanel", Play.Screen());
@@ -143,9 +146,10 @@ public class GameTests
 		Play.Do(Move(false), "wait 1");
 		Assert.Matches("images: .*ContinueBuyButton, .*ContinueButtonWithVideo", Play.Screen());
 		Assert.DoesNotContain("ContinueLifeButton", Play.Screen());
-		string s = Play.Do("Lives.showRewardedVideo 1", "wait 1");
+		s = Play.Do("Lives.showRewardedVideo 1", "wait 1");
 		Assert.Contains("[ads] rewarded video watched to the end", s);
 		Assert.DoesNotContain("ContinuePanel", Play.Screen());
+		Assert.Matches("images: .*RewindPanel", Play.Screen());
 		Assert.Equal(0, LevelData.getLives());
 		Rewind();
 		Pass(1);
@@ -189,7 +193,11 @@ public class GameTests
 		Assert.Contains("EndTitle: " + i18n.t("end.silver"), Play.Screen());
 		Assert.Contains("EndUnlocked: ", Play.Screen());
 		Assert.DoesNotContain("EndFirstLevelReward", Play.Screen());
-		Play.Do("wait 5");
+		// a pause and resume just after the menu starts sends it home, and the finished level's world gets its state
+		while (!Play.Screen().StartsWith("== Menu"))
+			Play.Do("wait 0.1");
+		Play.Do("wait 0.1", "pause", "resume", "wait 5");
+		Assert.Equal(new[] { 3, 1, 0 }, LevelData.getUnlockedWorld()[0]);
 		Assert.Equal(new[] { 2, 1, 0 }, LevelData.getUnlockedWorld()[1]);
 		Assert.Equal(2, LevelData.getLives());
 	}

@@ -266,6 +266,8 @@ public class MenuTests
 		Assert.Contains("OpenURL https://www.facebook.com/", s);
 		s = Play.Do("SettingsPanel.hide", "MainCamera.gotoWorldSelection", "wait 1", "left", "wait 1");
 		Assert.Contains("WorldTitle: " + T("ZHT", "level.1"), s);
+		Assert.Contains("Unlocked/Difficulty: " + T("ZHT", "world.easy"), s);
+		Assert.Contains("Locked/Difficulty: " + T("ZHT", "world.medium"), s);
 		Assert.Contains("SilverRow/Silver: " + T("ZHT", "world.unlock.silver").Replace("$", "1"), s);
 	}
 
