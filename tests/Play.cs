@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.Purchasing;
 using UnityEngine.SceneManagement;
 
 // The start as a person runs it, for the tests: a new player in a folder of its own, the host's
@@ -21,7 +20,6 @@ public static class Play
 		s_out = new StringWriter();
 		Console.SetOut(s_out);
 		Engine.Reset();
-		UnityPurchasing.paidForTests = false;
 		Social.scores.Clear();
 		Social.achievements.Clear();
 		Social.user.authenticated = false;

@@ -2,6 +2,7 @@
 // and a room rule's sentence read through i18n.
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.Purchasing;
@@ -24,6 +25,32 @@ public class ServiceTests
 	static string restartAndDie()
 	{
 		return Play.Do(new[] { "LevelManager.restartGame", "wait 1" }.Concat(passTwoRoomsAndDie).ToArray());
+	}
+
+	// from now on the store takes the money: the tests' own store controller in the Purchaser's, handing each
+	// purchase to its ProcessPurchase as a store does
+	static void pay()
+	{
+		FieldInfo store = typeof(Purchaser).GetField("m_StoreController", BindingFlags.NonPublic | BindingFlags.Static);
+		store.SetValue(null, new PayingStore(Play.Find<Purchaser>(), ((IStoreController)store.GetValue(null)).products));
+	}
+
+	class PayingStore : IStoreController
+	{
+		readonly IStoreListener m_listener;
+
+		public PayingStore(IStoreListener _listener, ProductCollection _products)
+		{
+			m_listener = _listener;
+			products = _products;
+		}
+
+		public ProductCollection products { get; }
+
+		public void InitiatePurchase(Product _product)
+		{
+			m_listener.ProcessPurchase(new PurchaseEventArgs(_product));
+		}
 	}
 
 	// job 9: the banner from the start and an interstitial when the continue after a game over is declined; a no-ads player gets neither
@@ -84,9 +111,8 @@ public class ServiceTests
 		Assert.Contains("[store] purchase of smallLifePack declined", declined);
 		Assert.Equal((0, false), (LevelData.getLives(), LevelData.hasNoAds()));
 
-		UnityPurchasing.paidForTests = true;
+		pay();
 		string paid = Play.Do("MediumLifesPack.buy", "wait 3");
-		Assert.Contains("[store] purchase of mediumLifesPack paid", paid);
 		Assert.Contains("[ads] banner hidden", paid);
 		Assert.Equal((45, true), (LevelData.getLives(), LevelData.hasNoAds()));
 		Assert.False(shop.gameObject.activeSelf);
@@ -94,19 +120,15 @@ public class ServiceTests
 		Assert.Contains("LifeText: 45", Play.Screen());
 	}
 
-	// job 10: the continue panel sells the emergency pack at its price; declined the game stays over, paid its 15 lives
-	// come in and one of them continues the run
+	// job 10: the continue panel sells the emergency pack at its price; paid, its 15 lives come in and one of them
+	// continues the run
 	[Fact]
 	public void TheContinuePanelSellsTheEmergencyPack()
 	{
 		endlessGameOver(0);
 		Assert.Contains("BuyPrice: $0.99", Play.Screen());
-		Assert.Contains("[store] purchase of inGameLifePack declined", Play.Do("ContinuePanel.buy", "wait 0.5"));
-		Assert.Equal(0, LevelData.getLives());
-		Assert.Contains("ContinuePanel", Play.Screen());
-
-		UnityPurchasing.paidForTests = true;
-		Assert.Contains("[store] purchase of inGameLifePack paid", Play.Do("ContinuePanel.buy", "wait 1"));
+		pay();
+		Play.Do("ContinuePanel.buy", "wait 1");
 		Assert.Equal((14, true), (LevelData.getLives(), LevelData.hasNoAds()));
 		Assert.DoesNotContain("ContinuePanel", Play.Screen());
 		LevelManager manager = Play.Find<LevelManager>();

@@ -49,8 +49,8 @@ namespace UnityEngine.Purchasing
 		public ProductDefinition definition { get; private set; }
 		public ProductMetadata metadata { get; private set; }
 		public bool availableToPurchase { get { return true; } }
-		public string receipt { get; internal set; }
-		public string transactionID { get; internal set; }
+		public string receipt { get; }
+		public string transactionID { get; }
 	}
 
 	public class ProductCollection

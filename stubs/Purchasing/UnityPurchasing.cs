@@ -7,9 +7,6 @@ namespace UnityEngine.Purchasing
 {
 	public static class UnityPurchasing
 	{
-		// Only tests set this: purchases are then paid and reach IStoreListener.ProcessPurchase.
-		internal static bool paidForTests;
-
 		public static void Initialize(IStoreListener listener, ConfigurationBuilder builder)
 		{
 			listener.OnInitialized(new StoreController(listener, new ProductCollection(builder.products.ToArray())), new StoreExtensions());
@@ -30,15 +27,8 @@ namespace UnityEngine.Purchasing
 
 		public void InitiatePurchase(Product product)
 		{
-			Console.WriteLine("[store] purchase of " + product.definition.id + (UnityPurchasing.paidForTests ? " paid" : " declined"));
-			if (!UnityPurchasing.paidForTests)
-			{
-				listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
-				return;
-			}
-			product.transactionID = Guid.NewGuid().ToString("N");
-			product.receipt = "{\"Store\":\"" + StandardPurchasingModule.Instance().storeName + "\",\"TransactionID\":\"" + product.transactionID + "\",\"Payload\":\"\"}";
-			listener.ProcessPurchase(new PurchaseEventArgs(product));
+			Console.WriteLine("[store] purchase of " + product.definition.id + " declined");
+			listener.OnPurchaseFailed(product, PurchaseFailureReason.PaymentDeclined);
 		}
 	}
 
