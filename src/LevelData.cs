@@ -21,7 +21,6 @@ public static class LevelData
 
 	private static string fileName = "playerData.dat";
 	private static PlayerData playerData;
-	private static float f_levelWeight = 1f;		//weight of a level's pool, GameRoomGenerator multiplies it for the current world
 
 	// background camera, fog background image, fog sprite and cube colours come from one colour by world (endless: by level + 1)
 	private static Color[] worldColors = {
@@ -60,61 +59,61 @@ public static class LevelData
 	public static List<List<LevelDef>> getLevelsDef(Randomizer _randomizer) {
 		return new List<List<LevelDef>> {
 			new List<LevelDef> {
-				new LevelDef(WorldDir.level0_roomCount, WorldDir.level0(_randomizer), f_levelWeight),
-				new LevelDef(WorldDir.level0_roomCount, WorldDir.level0(_randomizer), f_levelWeight),
-				new LevelDef(WorldDir.level0_roomCount, WorldDir.level0(_randomizer), f_levelWeight) },
+				new LevelDef(WorldDir.level0_roomCount, WorldDir.level0(_randomizer)),
+				new LevelDef(WorldDir.level0_roomCount, WorldDir.level0(_randomizer)),
+				new LevelDef(WorldDir.level0_roomCount, WorldDir.level0(_randomizer)) },
 			new List<LevelDef> {
-				new LevelDef(WorldNot.level0_roomCount, WorldNot.level0(_randomizer), f_levelWeight),
-				new LevelDef(WorldNot.level1_roomCount, WorldNot.level1(_randomizer), f_levelWeight),
-				new LevelDef(WorldNot.level2_roomCount, WorldNot.level2(_randomizer), f_levelWeight) },
+				new LevelDef(WorldNot.level0_roomCount, WorldNot.level0(_randomizer)),
+				new LevelDef(WorldNot.level1_roomCount, WorldNot.level1(_randomizer)),
+				new LevelDef(WorldNot.level2_roomCount, WorldNot.level2(_randomizer)) },
 			new List<LevelDef> {
-				new LevelDef(WorldNothing.level0_roomCount, WorldNothing.level0(_randomizer), f_levelWeight),
-				new LevelDef(WorldNothing.level1_roomCount, WorldNothing.level1(_randomizer), f_levelWeight),
-				new LevelDef(WorldNothing.level2_roomCount, WorldNothing.level2(_randomizer), f_levelWeight) },
+				new LevelDef(WorldNothing.level0_roomCount, WorldNothing.level0(_randomizer)),
+				new LevelDef(WorldNothing.level1_roomCount, WorldNothing.level1(_randomizer)),
+				new LevelDef(WorldNothing.level2_roomCount, WorldNothing.level2(_randomizer)) },
 			new List<LevelDef> {
-				new LevelDef(WorldColor.level0_roomCount, WorldColor.level0(_randomizer), f_levelWeight),
-				new LevelDef(WorldColor.level1_roomCount, WorldColor.level1(_randomizer), f_levelWeight),
-				new LevelDef(WorldColor.level2_roomCount, WorldColor.level2(_randomizer), f_levelWeight) },
+				new LevelDef(WorldColor.level0_roomCount, WorldColor.level0(_randomizer)),
+				new LevelDef(WorldColor.level1_roomCount, WorldColor.level1(_randomizer)),
+				new LevelDef(WorldColor.level2_roomCount, WorldColor.level2(_randomizer)) },
 			new List<LevelDef> {
-				new LevelDef(WorldLogic.level0_roomCount, WorldLogic.level0(_randomizer), f_levelWeight),
-				new LevelDef(WorldLogic.level1_roomCount, WorldLogic.level1(_randomizer), f_levelWeight),
-				new LevelDef(WorldLogic.level2_roomCount, WorldLogic.level2(_randomizer), f_levelWeight) },
+				new LevelDef(WorldLogic.level0_roomCount, WorldLogic.level0(_randomizer)),
+				new LevelDef(WorldLogic.level1_roomCount, WorldLogic.level1(_randomizer)),
+				new LevelDef(WorldLogic.level2_roomCount, WorldLogic.level2(_randomizer)) },
 			new List<LevelDef> {
-				new LevelDef(WorldColorToken.level0_roomCount, WorldColorToken.level0(_randomizer), f_levelWeight),
-				new LevelDef(WorldColorToken.level1_roomCount, WorldColorToken.level1(_randomizer), f_levelWeight),
-				new LevelDef(WorldColorToken.level2_roomCount, WorldColorToken.level2(_randomizer), f_levelWeight) },
+				new LevelDef(WorldColorToken.level0_roomCount, WorldColorToken.level0(_randomizer)),
+				new LevelDef(WorldColorToken.level1_roomCount, WorldColorToken.level1(_randomizer)),
+				new LevelDef(WorldColorToken.level2_roomCount, WorldColorToken.level2(_randomizer)) },
 			new List<LevelDef> {
-				new LevelDef(WorldImpossible.level0_roomCount, WorldImpossible.level0(_randomizer), f_levelWeight),
-				new LevelDef(WorldImpossible.level1_roomCount, WorldImpossible.level1(_randomizer), f_levelWeight),
-				new LevelDef(WorldImpossible.level2_roomCount, WorldImpossible.level2(_randomizer), f_levelWeight) },
+				new LevelDef(WorldImpossible.level0_roomCount, WorldImpossible.level0(_randomizer)),
+				new LevelDef(WorldImpossible.level1_roomCount, WorldImpossible.level1(_randomizer)),
+				new LevelDef(WorldImpossible.level2_roomCount, WorldImpossible.level2(_randomizer)) },
 			new List<LevelDef> {
-				new LevelDef(WorldMissingDoor.level0_roomCount, WorldMissingDoor.level0(_randomizer), f_levelWeight),
-				new LevelDef(WorldMissingDoor.level1_roomCount, WorldMissingDoor.level1(_randomizer), f_levelWeight),
-				new LevelDef(WorldMissingDoor.level2_roomCount, WorldMissingDoor.level2(_randomizer), f_levelWeight) },
+				new LevelDef(WorldMissingDoor.level0_roomCount, WorldMissingDoor.level0(_randomizer)),
+				new LevelDef(WorldMissingDoor.level1_roomCount, WorldMissingDoor.level1(_randomizer)),
+				new LevelDef(WorldMissingDoor.level2_roomCount, WorldMissingDoor.level2(_randomizer)) },
 			new List<LevelDef> {
-				new LevelDef(WorldThen.level0_roomCount, WorldThen.level0(_randomizer), f_levelWeight),
-				new LevelDef(WorldThen.level1_roomCount, WorldThen.level1(_randomizer), f_levelWeight),
-				new LevelDef(WorldThen.level2_roomCount, WorldThen.level2(_randomizer), f_levelWeight) },
+				new LevelDef(WorldThen.level0_roomCount, WorldThen.level0(_randomizer)),
+				new LevelDef(WorldThen.level1_roomCount, WorldThen.level1(_randomizer)),
+				new LevelDef(WorldThen.level2_roomCount, WorldThen.level2(_randomizer)) },
 			new List<LevelDef> {
-				new LevelDef(WorldLiar.level0_roomCount, WorldLiar.level0(_randomizer), f_levelWeight),
-				new LevelDef(WorldLiar.level1_roomCount, WorldLiar.level1(_randomizer), f_levelWeight),
-				new LevelDef(WorldLiar.level2_roomCount, WorldLiar.level2(_randomizer), f_levelWeight) }
+				new LevelDef(WorldLiar.level0_roomCount, WorldLiar.level0(_randomizer)),
+				new LevelDef(WorldLiar.level1_roomCount, WorldLiar.level1(_randomizer)),
+				new LevelDef(WorldLiar.level2_roomCount, WorldLiar.level2(_randomizer)) }
 		};
 	}
 
 	public static List<List<LevelDef>> getEndlessLevelsDef(Randomizer _randomizer) {
 		return new List<List<LevelDef>> {
 			new List<LevelDef> {
-				new LevelDef(WorldEndless.level0_roomCount, WorldEndless.level0(_randomizer), f_levelWeight),
-				new LevelDef(WorldEndless.level1_roomCount, WorldEndless.level1(_randomizer), f_levelWeight),
-				new LevelDef(WorldEndless.level2_roomCount, WorldEndless.level2(_randomizer), f_levelWeight),
-				new LevelDef(WorldEndless.level3_roomCount, WorldEndless.level3(_randomizer), f_levelWeight),
-				new LevelDef(WorldEndless.level4_roomCount, WorldEndless.level4(_randomizer), f_levelWeight),
-				new LevelDef(WorldEndless.level5_roomCount, WorldEndless.level5(_randomizer), f_levelWeight),
-				new LevelDef(WorldEndless.level6_roomCount, WorldEndless.level6(_randomizer), f_levelWeight),
-				new LevelDef(WorldEndless.level7_roomCount, WorldEndless.level7(_randomizer), f_levelWeight),
-				new LevelDef(WorldEndless.level8_roomCount, WorldEndless.level8(_randomizer), f_levelWeight),
-				new LevelDef(WorldEndless.level9_roomCount, WorldEndless.level9(_randomizer), f_levelWeight) }
+				new LevelDef(WorldEndless.level0_roomCount, WorldEndless.level0(_randomizer)),
+				new LevelDef(WorldEndless.level1_roomCount, WorldEndless.level1(_randomizer)),
+				new LevelDef(WorldEndless.level2_roomCount, WorldEndless.level2(_randomizer)),
+				new LevelDef(WorldEndless.level3_roomCount, WorldEndless.level3(_randomizer)),
+				new LevelDef(WorldEndless.level4_roomCount, WorldEndless.level4(_randomizer)),
+				new LevelDef(WorldEndless.level5_roomCount, WorldEndless.level5(_randomizer)),
+				new LevelDef(WorldEndless.level6_roomCount, WorldEndless.level6(_randomizer)),
+				new LevelDef(WorldEndless.level7_roomCount, WorldEndless.level7(_randomizer)),
+				new LevelDef(WorldEndless.level8_roomCount, WorldEndless.level8(_randomizer)),
+				new LevelDef(WorldEndless.level9_roomCount, WorldEndless.level9(_randomizer)) }
 		};
 	}
 

@@ -13,13 +13,7 @@ namespace UnityEngine
 		{
 			if (!original)
 				throw new ArgumentException("The Object you want to instantiate is null.");
-			GameObject source = original as GameObject ?? (original as Component)?.m_gameObject;
-			if (source == null)
-			{
-				var copy = (Object)typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(original, null);
-				copy.name = original.name + "(Clone)";
-				return copy;
-			}
+			GameObject source = (GameObject)original;
 			var map = new Dictionary<object, Object>(ReferenceEqualityComparer.Instance);
 			var pairs = new List<(Component, Component)>();
 			GameObject root = CopyTree(source, null, map, pairs);
@@ -30,7 +24,7 @@ namespace UnityEngine
 			root.m_transform.m_localRotation = pose.rotation;
 			if (root.activeInHierarchy)
 				Engine.Activate(root);
-			return map[original];
+			return root;
 		}
 
 		static GameObject CopyTree(GameObject source, Transform parent, Dictionary<object, Object> map, List<(Component, Component)> pairs)

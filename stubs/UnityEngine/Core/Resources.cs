@@ -1,5 +1,6 @@
 // Stands in for Unity's engine core: Resources.Load of a JSON file under Resources/ beside the program, filled into
-// the object's public and [SerializeField] fields as JsonUtility.FromJsonOverwrite does.
+// the object's public and [SerializeField] fields as JsonUtility.FromJsonOverwrite does; the files hold only strings,
+// lists and objects.
 using System;
 using System.Collections;
 using System.IO;
@@ -36,24 +37,13 @@ namespace UnityEngine
 		static object Read(Type type, JsonElement json)
 		{
 			if (type == typeof(string))
-				return json.ValueKind == JsonValueKind.Null ? null : json.GetString();
-			if (type == typeof(bool))
-				return json.GetBoolean();
-			if (type.IsEnum)
-				return Enum.ToObject(type, json.GetInt32());
-			if (type.IsPrimitive || type == typeof(decimal))
-				return Convert.ChangeType(json.GetDouble(), type);
-			Type element = type.IsArray ? type.GetElementType() : type.IsGenericType ? type.GetGenericArguments()[0] : null;
-			if (element != null && json.ValueKind == JsonValueKind.Array)
+				return json.GetString();
+			if (type.IsGenericType)
 			{
-				var list = (IList)Activator.CreateInstance(typeof(System.Collections.Generic.List<>).MakeGenericType(element));
+				var list = (IList)Activator.CreateInstance(type);
 				foreach (JsonElement item in json.EnumerateArray())
-					list.Add(Read(element, item));
-				if (!type.IsArray)
-					return list;
-				Array array = Array.CreateInstance(element, list.Count);
-				list.CopyTo(array, 0);
-				return array;
+					list.Add(Read(type.GetGenericArguments()[0], item));
+				return list;
 			}
 			object obj = RuntimeHelpers.GetUninitializedObject(type);
 			Fill(obj, json);
