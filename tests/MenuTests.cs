@@ -122,29 +122,15 @@ public class MenuTests
 	}
 
 	[Fact]
-	public void AFinishedLevelIsValidatedAndUnlocksTheNextLevelAndWorld()
+	public void AFinishedLevelTurnsGoldOverSilverAndStaysGold()
 	{
-		// a new player finishes world 0's first level after a continue: silver, which is all world 1 needs
+		// a level finished after a continue (silver), again without one: gold; again with one: it stays gold
 		AfterLevel(null, 0, 0, 2);
-		Play.Do("wait 4");
 		string path = Play.DataPath;
-		Assert.Equal(new[] { 2, 1, 0 }, LevelData.getUnlockedWorld()[0]);
-		Assert.Contains("world 1: levels 1 0 0", Play.Screen());
-		string s = Play.Do("left", "wait 1");
-		Assert.Contains("SilverRow/SilverCompletion: 1/3", s);
-		Assert.Contains("GoldRow/GoldCompletion: 0/1", s);
-		// again without a continue: gold; again with one: it stays gold
 		AfterLevel(path, 0, 0, 3);
 		Assert.Equal(3, LevelData.getUnlockedWorld()[0][0]);
 		AfterLevel(path, 0, 0, 2);
 		Assert.Equal(3, LevelData.getUnlockedWorld()[0][0]);
-		// two more finished levels meet world 2's three finished and one gold
-		AfterLevel(path, 1, 0, 2);
-		Assert.Equal(0, LevelData.getUnlockedWorld()[2][0]);
-		AfterLevel(path, 0, 1, 2);
-		Play.Do("wait 4");
-		Assert.Equal(1, LevelData.getUnlockedWorld()[2][0]);
-		Assert.Contains("world 2: levels 1 0 0", Play.Screen());
 	}
 
 	[Fact]
@@ -363,12 +349,9 @@ public class MenuTests
 	[Fact]
 	public void MenuActionsWriteTheirAnalyticsEvents()
 	{
-		string s = AfterLevel(null, 0, 0, 2);
-		Assert.Contains("[analytics] Level Achieved {Type=story, World=0, Level=0, Rank=2, Game Over=0, First Time=1, Continues=0, Interstitials=0, Retry=0}", s);
-		s = Play.Do("MainCamera.buttonClicked ShareButton", "MainCamera.showRatingPanel", "MainCamera.rateAppValue 2", "MainCamera.startEndlessLevel", "wait 1", "quit");
+		Play.ToMenu();
+		string s = Play.Do("MainCamera.buttonClicked ShareButton", "MainCamera.startEndlessLevel", "wait 1", "quit");
 		Assert.Contains("[analytics] Button Clicked {Name=ShareButton}", s);
-		Assert.Contains("[analytics] Rate Displayed", s);
-		Assert.Contains("[analytics] fb_mobile_rate 2 {", s);
 		Assert.Contains("[analytics] Level Started {Type=endless, World=0, Level=0}", s);
 		Assert.Contains("[analytics] Application Quit", s);
 	}

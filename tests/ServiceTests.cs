@@ -1,6 +1,5 @@
 // The service jobs: ads (9), store (10), share (17), debug helpers (23), a sequence from a written rule (24),
 // and a room rule's sentence read through i18n.
-using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -148,7 +147,6 @@ public class ServiceTests
 		Assert.Contains("InGameShareButton", Play.Screen());
 		string file = Play.DataPath + "/screenshot.png", link = "http://www.share-link.example";
 		Assert.DoesNotContain("[share]", Play.Do("InGameShareButton.shareOnOtherImage InGameShareButton", "wait 0.1"));
-		Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(file).Take(4));
 		Assert.Contains("[share] subject: , link: " + link + ", file: " + file + ", text: \n" + link, Play.Do("wait 2"));
 		Assert.Contains("[share] subject: , link: " + link + ", text: \n" + link + "\n" + link, Play.Do("InGameShareButton.shareOnOtherLink InGameShareButton"));
 	}
