@@ -58,8 +58,8 @@ public static class GameScene
 		Add<Animator>(player);
 		Add<Rigidbody>(player).isKinematic = true;
 		SphereCollider body = Add<SphereCollider>(player);
-		body.center = new Vector3(0f, 0f, 0.6f);
-		body.radius = 0.25f;
+		body.center = new Vector3(0f, 0f, 1f);
+		body.radius = 0.3f;
 		controler.cubeController = cubeController;
 		controler.halfCubeDist = Half;
 		controler.animationLength = 0.3f;
@@ -107,9 +107,7 @@ public static class GameScene
 		Set(gameOverPanel, "shareButton", share);
 		Set(gameOverPanel, "shopButton", ButtonObj("InGameShopButton", gameOver.transform));
 		Set(gameOverPanel, "noAdButton", ButtonObj("InGameRemoveAdButton", gameOver.transform));
-		// active but clear: LevelManager colours its first text before showing it
-		GameObject gameOverNumberPanel = Panel("GameOverNumberPanel", ui, true);
-		gameOverNumberPanel.GetComponent<CanvasGroup>().alpha = 0f;
+		GameObject gameOverNumberPanel = Panel("GameOverNumberPanel", ui, false);
 		Text gameOverNumber = Label("GameOverNumber", gameOverNumberPanel.transform);
 
 		// continue after a game over: a life, a purchase or a video, before the counter ends
@@ -214,14 +212,16 @@ public static class GameScene
 		return room;
 	}
 
-	// a door tagged Door, with the trigger the runner reaches, and its glowing block of two planes
+	// a door tagged Door, with the trigger the runner reaches (beyond the door: a runner on the door's spot facing it is
+	// inside, whichever way it came, one that leaves it facing into the room is not), and its glowing block of two planes
 	static GameObject Door(string name, Transform room, Vector3 position)
 	{
 		GameObject go = Obj(name, room, "Door");
 		go.transform.localPosition = position;
 		SphereCollider trigger = Add<SphereCollider>(go);
 		trigger.isTrigger = true;
-		trigger.radius = 0.25f;
+		trigger.center = position * (0.7f / Half);
+		trigger.radius = 0.5f;
 		GameObject block = Obj("DoorBlock", go.transform);
 		DoorGlow glow = Add<DoorGlow>(block);
 		glow._doorPlanes = new List<GameObject>();

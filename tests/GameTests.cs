@@ -212,8 +212,18 @@ public class GameTests
 		Play.Do("wait 1");
 		SameColor(LevelData.getLevelColors(1)[0], GameObject.FindWithTag("BackgroundCamera").GetComponent<Camera>().backgroundColor);
 		SameColor(LevelData.getLevelColors(1)[3], Play.Find<CubeController>().theCube.GetComponent<MeshRenderer>().material.color);
-		// 32 rooms passed: the speed-up panel, then rooms a tenth shorter
-		Pass(27);
+		// a good door taken on the frame the next room appears, the runner still waiting at its door, leads into that room
+		for (int i = 0; i < 10 && Move(true).StartsWith("wait"); i++)
+			Pass(1);
+		Play.Do(Move(true));
+		for (int i = 0; i < 60 && (Play.Find<PlayerControler>().transform.localPosition.x != 1000f || Play.Find<CubeController>().isCubeRotating()); i++)
+			Play.Do("wait 0.03");
+		int counter = Manager().getRoomGenerator().getRoomCountBeforeEnd();
+		Play.Do("LevelManager.autoPlay", "wait 0.7");
+		Assert.Equal(counter + 1, Manager().getRoomGenerator().getRoomCountBeforeEnd());
+		// on to 32 rooms passed: the speed-up panel, then rooms a tenth shorter
+		for (int i = 0; i < 40 && !Play.Screen().Contains("SpeedUpPanel"); i++)
+			Pass(1);
 		Assert.Contains("SpeedUpPanel", Play.Screen());
 		Play.Do("wait 1.2");
 		Assert.DoesNotContain("SpeedUpPanel", Play.Screen());
