@@ -401,7 +401,7 @@ public class FacebookTracking : MonoBehaviour
         parameters["World"] = _world;
         parameters["Level"] = _level;
         parameters["Room"] = _room;
-        parameters["Where"] = SceneManager.GetActiveScene();
+        parameters["Where"] = SceneManager.GetActiveScene().name;
 
         FB.LogAppEvent(
             "Rewarded Video Seen",

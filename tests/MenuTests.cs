@@ -202,6 +202,7 @@ public class MenuTests
 		Assert.Contains("[ads] rewarded video watched to the end", s);
 		Assert.Contains("RewardMessage: " + i18n.t("reward.win"), s);
 		Assert.Contains("RewardQuantity: +1", s);
+		Assert.Matches(@"\[analytics\] Rewarded Video Seen 1 \{Type=story, .*Where=Menu\}", s);
 		Assert.Contains("LifeText: 1", Play.Screen());
 		Assert.Equal(1, LevelData.getLives());
 	}
