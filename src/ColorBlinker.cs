@@ -22,8 +22,8 @@ public class ColorBlinker : MonoBehaviour
     public abstract class ColorBlinkHandle
     {
         /// <summary>
-        /// Created in the constructor, but it only runs once startBlink hands it to the shared
-        /// component.
+        /// Created in the constructor and anew by each startBlink, which hands it to the shared
+        /// component to run.
         /// </summary>
         public System.Collections.IEnumerator m_blinker;
 
@@ -132,6 +132,7 @@ public class ColorBlinker : MonoBehaviour
             if (!this.mb_running)
             {
                 ColorBlinker cb = ColorBlinker.get();
+                this.m_blinker = cb._blink(new System.WeakReference(this));
                 cb.StartCoroutine(this.m_blinker);
             }
             this.mb_running = true;
@@ -202,6 +203,18 @@ public class ColorBlinker : MonoBehaviour
         /// </summary>
         public override void set(Color _c)
         {
+        }
+
+        /// <summary>
+        /// Stops the group and puts every child back on its start colour.
+        /// </summary>
+        public override ColorBlinkHandle stopBlink()
+        {
+            foreach (ColorBlinkHandle f in ml_handles)
+            {
+                f.stopBlink();
+            }
+            return base.stopBlink();
         }
 
         public void blinkThis(Image _image)
@@ -342,7 +355,10 @@ public class ColorBlinker : MonoBehaviour
 
         public override void set(Color _c)
         {
-            this.m_text.color = _c;
+            if (this.m_text)
+            {
+                this.m_text.color = _c;
+            }
         }
     }
 
@@ -361,7 +377,10 @@ public class ColorBlinker : MonoBehaviour
         }
         public override void set(Color _c)
         {
-            this.m_mat.color = _c;
+            if (this.m_mat)
+            {
+                this.m_mat.color = _c;
+            }
         }
     }
 
@@ -439,7 +458,7 @@ public class ColorBlinker : MonoBehaviour
     public static ColorBlinkHandle blink(GameObject[] _meshes, Color _c_colorStart, Color _c_colorEnd,
                                           float _f_blinkDuration = 1, float _f_duration = -1)
     {
-        ColorBlinkHandle_many handle = new ColorBlinkHandle_many();
+        ColorBlinkHandle_many handle = new ColorBlinkHandle_many(_c_colorStart, _c_colorEnd, _f_blinkDuration, _f_duration);
 
         for (int i = 0; i < _meshes.Length; ++i)
         {

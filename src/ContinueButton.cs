@@ -90,7 +90,7 @@ public class ContinueButton : MonoBehaviour {
 
 	public void show()
     {
-        bool videoLoaded = adHandler.isVideoLoaded();
+        bool videoLoaded = adHandler != null && adHandler.isVideoLoaded();
         if (videoLoaded && hasStartAtLeastOneLevel == 1)
         {
             enable();

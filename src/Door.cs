@@ -125,7 +125,7 @@ public class Door : MonoBehaviour
             alphaTimer -= Time.deltaTime;
 
             float alpha = Mathf.SmoothStep(0f, 1f, alphaTimer / alphaDuration);
-            setMaterialAlphaForDoor(alpha);
+            setMaterialAlphaForDoor(alpha * getDoorColor(getTokenColor()).a);
 
         }
     }

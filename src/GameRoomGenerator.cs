@@ -246,7 +246,7 @@ public class GameRoomGenerator
         switch (lt_levelType)
         {
             case LevelType.story:
-                minimumTime = _time * (1 - m_currentPosition.mi_world / 100);
+                minimumTime = _time * (1 - m_currentPosition.mi_world / 100f);
                 break;
             case LevelType.endless:
                 minimumTime = _time;
@@ -470,9 +470,10 @@ public class GameRoomGenerator
             int poolIdPrevious = poolId;
             lSequence = lPool.drawSequence(li_countForPool);
 
-            while (!sequenceExist(lSequence)
+            while ((!sequenceExist(lSequence)
                     || (toMuchNothingInARow(lSequence, _lastRoom)
                         || toMuchImpossibleInARow(lSequence)))
+                    && poolId > 0)
             {
 
                 poolId -= i_levelToWorldStep;

@@ -51,8 +51,11 @@ public static class IOUtils
 		BinaryFormatter bf = new BinaryFormatter ();
 		string filename = Application.persistentDataPath + "/" + _fileName;
 		FileStream file = File.Open (filename, FileMode.OpenOrCreate);
-		bf.Serialize (file, _dataToSerialize);
-		file.Close ();
+		try {
+			bf.Serialize (file, _dataToSerialize);
+		} finally {
+			file.Close ();
+		}
 
 	}
 

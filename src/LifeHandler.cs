@@ -194,6 +194,7 @@ public class LifeHandler : MonoBehaviour
         Vector3 position3 = this.transform.position;
         Vector3 pos = this.transform.position;
         position3.Set(pos.x, position, this.transform.position.z);
+        this.transform.position = position3;
     }
 
     public void setAdHandler(AdInitializer _adHandler)
@@ -255,7 +256,7 @@ public class LifeHandler : MonoBehaviour
             StartCoroutine(delayedAddLife(_nbLife, _remainCount));
         }
 
-        if(heartCounter == Mathf.Min(2, _nbLife-1))
+        if(_nbLife - _remainCount - 1 == Mathf.Min(2, _nbLife-1))
         {
             addLife(_nbLife);
         }

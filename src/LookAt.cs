@@ -16,7 +16,8 @@ public class LookAt : MonoBehaviour {
 	// Update is called once per frame
 	void Update () {
 
-			transform.localRotation = Quaternion.Euler(0,0,0);
+			if (target != null)
+				transform.rotation = Quaternion.LookRotation(target.transform.position - transform.position, Vector3.up);
 		
 	}
 }

@@ -401,10 +401,11 @@ public class BannerHandler
         string bannerId =
         "YOUR_BANNER_AD_UNIT_ID";
 
+        DestroyBanner();
         banner = new BannerView(bannerId, AdSize.SmartBanner, AdPosition.Top);
         banner.OnAdLoaded += this.HandleAdLoaded;
         banner.OnAdFailedToLoad += this.HandleAdFailedToLoad;
-        banner.OnAdLoaded += this.HandleAdOpened;
+        banner.OnAdOpening += this.HandleAdOpened;
         banner.OnAdClosed += this.HandleAdClosed;
         banner.OnAdLeavingApplication += this.HandleAdLeftApplication;
 

@@ -111,6 +111,7 @@ public class RotatingCube : MonoBehaviour {
     public void makeAppear()
     {
         gameObject.SetActive(true);
+        startTime = Time.time;
         appear = true;
         disappear = false;
     }

@@ -275,6 +275,10 @@ public class RoomRule {
         ml_tokens = new List<TokenHandle>();
         TokenHandle token = new TokenHandle(_token);
 
+        if (token.getDirection() == Token.nothing) {		//if nothing index set
+            mi_nothingIndex = 0;
+        }
+
         ml_tokens.Add(token);
 
     }

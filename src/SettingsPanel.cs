@@ -248,7 +248,10 @@ public class SettingsPanel : MonoBehaviour
 	public void UserCallback(IGraphResult result)
 	{
 		// Shows the name field from the graph reply requested in facebookLogin.
-		fbName.text = result.ResultDictionary ["name"].ToString ();
+		if (result.ResultDictionary != null && result.ResultDictionary.ContainsKey ("name"))
+		{
+			fbName.text = result.ResultDictionary ["name"].ToString ();
+		}
 	}
 
 

@@ -1,7 +1,8 @@
 /*
  * Shows the splash screen, then moves on to scene index 1, either after a plain wait or by way of
  * a full-screen interstitial ad. Start runs beforeStart, which either requests the ad under a four
- * second timeout or just waits; after that, the ad's callbacks choose a wait path or show the ad.
+ * second timeout or just waits; after that, the ad's callbacks (or the timeout) choose a wait path
+ * or show the ad.
  * The coroutines and callbacks share the interstitial field and the skip flag. Coroutines are
  * started by string name because StopCoroutine with a string only finds coroutines started that
  * way.
@@ -97,6 +98,7 @@ public class SplashScreen : MonoBehaviour
 
 		this.skipInterstitiel = true;
 		DestroyInterstitial ();
+		StartCoroutine ("waitBeforeStart2sec");
 	}
 
 	/// <summary>
@@ -185,6 +187,7 @@ public class SplashScreen : MonoBehaviour
 			ft.LogInterstitial (LevelType.story, 0, 0, 0, "Splashscreen");
 		}
 
+		DestroyInterstitial ();
 		SceneManager.LoadScene(1);
 	}
 

@@ -453,7 +453,7 @@ public class WorldManager : RootManager
 		} else {
 			audioOn = true;
 			for (int i = 0; i < allAudioSources.Length; i++) {
-				allAudioSources [i].volume = 0.7f;
+				allAudioSources [i].volume = allAudioSourcesVolume [i] > 0f ? allAudioSourcesVolume [i] : 0.7f;
 			}
 		}
 		LevelData.audio_on = audioOn;

@@ -263,6 +263,7 @@ public class MenuTests
 	{
 		Play.ToMenu();
 		AudioSource music = Play.Find<SoundManager>().m_source;
+		float volume = music.volume;
 		string s = Play.Do("MainCamera.toggleAudio");
 		Assert.Matches("images: .*AudioOff", s);
 		Assert.DoesNotContain("AudioOn", Play.Screen());
@@ -270,7 +271,7 @@ public class MenuTests
 		Assert.False(LevelData.audio_on);
 		Play.Do("MainCamera.toggleAudio");
 		Assert.Matches("images: .*AudioOn", Play.Screen());
-		Assert.Equal(0.7f, music.volume);
+		Assert.Equal(volume, music.volume);
 		Assert.True(LevelData.audio_on);
 	}
 

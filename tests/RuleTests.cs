@@ -163,6 +163,19 @@ public class RuleTests
 		}
 	}
 
+	// the randomizer is brought back to a saved state by replaying its draws from the seed, a shuffle's draws among them
+	[Fact]
+	public void RandomizerReplaysItsDrawsFromSeedAndCount()
+	{
+		Randomizer random = new Randomizer(7);
+		random.shuffleArray(new[] { 1, 2, 3, 4 });
+		random.shuffleList(new List<int> { 1, 2, 3 });
+		random.range(0, 10);
+		Randomizer replay = new Randomizer(7);
+		replay.setCount(random.getCount());
+		Assert.Equal(new[] { random.range(0, 1000), random.range(0, 1000) }, new[] { replay.range(0, 1000), replay.range(0, 1000) });
+	}
+
 	// after a death in a room whose words are hidden, the run goes back to the room that showed the then rule
 	[Fact]
 	public void RewindGoesBackToTheThenRoom()

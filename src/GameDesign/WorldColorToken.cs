@@ -230,6 +230,7 @@ namespace GameDesign {
                     return op;
 
                 }, 1);
+                toRet.addSequence(seq);
             }
 
             return toRet;

@@ -7,7 +7,7 @@ namespace GoogleMobileAds.Api
 	public class BannerView
 	{
 #pragma warning disable 67 // no ad fails or is clicked here
-		public event EventHandler<EventArgs> OnAdLoaded, OnAdClosed, OnAdLeavingApplication;
+		public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
 #pragma warning restore 67
 		private readonly AdPosition position;
