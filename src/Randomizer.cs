@@ -38,8 +38,7 @@ public class Randomizer {
 
         int randomIndex = 0;
         while (inputList.Count > 0) {
-            count++;
-            randomIndex = random.Next(0, inputList.Count); //Choose a random object in the list
+            randomIndex = range(0, inputList.Count); //Choose a random object in the list
             randomList.Add(inputList[randomIndex]); //add it to the new, random list
             inputList.RemoveAt(randomIndex); //remove to avoid duplicates
         }
@@ -56,8 +55,7 @@ public class Randomizer {
     public void shuffleArray<T>(T[] array) {
         int i = array.Length;
         while (i > 1) {
-            count++;
-            int j = random.Next(i--);
+            int j = range(0, i--);
             T t = array[i];
             array[i] = array[j];
             array[j] = t;
