@@ -100,7 +100,7 @@ namespace GameDesign
 				Token[] doors = new Token[4];
 				for(int pos = 0; pos<doors.Length; pos++) {
 					if(pos == (int)_direction){
-					    	doors[pos] = (Token)_color;
+					    	doors[pos] = _color;
 					}else{
 							doors[pos] = TokenHandle.getRandomColorBut (_randomGenerator, _color);
 					}
@@ -117,9 +117,9 @@ namespace GameDesign
 				Token[] doors = new Token[4];
 				for(int pos = 0; pos<doors.Length; pos++) {
 					if(pos == (int)_direction){
-						doors[pos] = (Token)_color;
+						doors[pos] = _color;
 					}else if(pos == (int)_direction1){
-						doors[pos] = (Token)_color1;
+						doors[pos] = _color1;
 					}else {
 						doors[pos] = TokenHandle.getRandomColorBut (_randomGenerator, _color);
 					}
