@@ -22,7 +22,7 @@ namespace GameDesign
 
                 direction = TokenHandle.getRandomDirection(_randomGenerator);
                 _sequence.addRoom(direction, Token.then, TokenHandle.inverse(direction));
-                _sequence.addRoom(new RoomFromFuncs(new RoomRule(new List<Token> { TokenHandle.inverse((TokenHandle)direction) }), WorldColor.doors_onlyColorDoors(_randomGenerator, Token.white), Token.transparent));
+                _sequence.addRoom(new RoomFromFuncs(new RoomRule(new List<Token> { TokenHandle.inverse(direction) }), WorldColor.doors_onlyColorDoors(_randomGenerator, Token.white), Token.transparent));
 
                 return _sequence;
             }, 2, "no-description");
@@ -34,7 +34,7 @@ namespace GameDesign
 
                 direction = TokenHandle.getRandomDirection(_randomGenerator);
                 _sequence.addRoom(direction, Token.then, TokenHandle.inverse(direction));
-                _sequence.addRoom(new RoomFromFuncs(new RoomRule(new List<Token> { TokenHandle.inverse((TokenHandle)direction) }), WorldColor.doors_onlyColorDoors(_randomGenerator, Token.white), Token.transparent));
+                _sequence.addRoom(new RoomFromFuncs(new RoomRule(new List<Token> { TokenHandle.inverse(direction) }), WorldColor.doors_onlyColorDoors(_randomGenerator, Token.white), Token.transparent));
 
                 return _sequence;
             }, 2, "no-description");
@@ -61,7 +61,7 @@ namespace GameDesign
                 direction = TokenHandle.getRandomDirection(_randomGenerator);
 
                 _sequence.addRoom(Token.not, direction, Token.then, Token.not, TokenHandle.inverse(direction));
-                _sequence.addRoom(new RoomFromFuncs(new RoomRule(new List<Token> { Token.not, TokenHandle.inverse((TokenHandle)direction) }), WorldColor.doors_onlyColorDoors(_randomGenerator, Token.white), Token.transparent, Token.transparent));
+                _sequence.addRoom(new RoomFromFuncs(new RoomRule(new List<Token> { Token.not, TokenHandle.inverse(direction) }), WorldColor.doors_onlyColorDoors(_randomGenerator, Token.white), Token.transparent, Token.transparent));
 
 
                 return _sequence;
