@@ -113,7 +113,7 @@ namespace GameDesign
             TokenHandle direction, color, color2;
             SequencePool _pool = new SequencePool(_randomGenerator);
 
-            ISequenceGenerator sequence5 = new SequenceFromFunc(() =>
+            ISequenceGenerator sequence = new SequenceFromFunc(() =>
             {
                 Sequence _sequence = new Sequence();
 
@@ -127,9 +127,9 @@ namespace GameDesign
 
                 return _sequence;
             }, 2, "no-description");
-            _pool.addSequence(sequence5);
+            _pool.addSequence(sequence);
 
-            sequence5 = new SequenceFromFunc(() =>
+            sequence = new SequenceFromFunc(() =>
             {
                 Sequence _sequence = new Sequence();
 
@@ -143,9 +143,9 @@ namespace GameDesign
 
                 return _sequence;
             }, 2, "no-description");
-            _pool.addSequence(sequence5);
+            _pool.addSequence(sequence);
 
-            sequence5 = new SequenceFromFunc(() =>
+            sequence = new SequenceFromFunc(() =>
             {
                 Sequence _sequence = new Sequence();
 
@@ -159,9 +159,9 @@ namespace GameDesign
 
                 return _sequence;
             }, 2, "no-description");
-            _pool.addSequence(sequence5);
+            _pool.addSequence(sequence);
 
-            sequence5 = new SequenceFromFunc(() =>
+            sequence = new SequenceFromFunc(() =>
             {
                 Sequence _sequence = new Sequence();
 
@@ -178,9 +178,9 @@ namespace GameDesign
 
                 return _sequence;
             }, 2, "no-description");
-            _pool.addSequence(sequence5);
+            _pool.addSequence(sequence);
 
-            sequence5 = new SequenceFromFunc(() =>
+            sequence = new SequenceFromFunc(() =>
             {
                 Sequence _sequence = new Sequence();
 
@@ -195,7 +195,7 @@ namespace GameDesign
 
                 return _sequence;
             }, 2, "no-description");
-            _pool.addSequence(sequence5);
+            _pool.addSequence(sequence);
 
             return _pool;
         }
@@ -205,7 +205,7 @@ namespace GameDesign
         {
             TokenHandle direction, color, color2;
             SequencePool _pool = new SequencePool(_randomGenerator);
-            ISequenceGenerator sequence7 = new SequenceFromFunc(() =>
+            ISequenceGenerator sequence = new SequenceFromFunc(() =>
             {
                 Sequence _sequence = new Sequence();
 
@@ -222,9 +222,9 @@ namespace GameDesign
 
                 return _sequence;
             }, 3, "no-description");
-            _pool.addSequence(sequence7);
+            _pool.addSequence(sequence);
 
-            sequence7 = new SequenceFromFunc(() =>
+            sequence = new SequenceFromFunc(() =>
             {
                 Sequence _sequence = new Sequence();
 
@@ -241,9 +241,9 @@ namespace GameDesign
 
                 return _sequence;
             }, 3, "no-description");
-            _pool.addSequence(sequence7);
+            _pool.addSequence(sequence);
 
-            sequence7 = new SequenceFromFunc(() =>
+            sequence = new SequenceFromFunc(() =>
             {
                 Sequence _sequence = new Sequence();
 
@@ -264,9 +264,9 @@ namespace GameDesign
 
                 return _sequence;
             }, 4, "no-description");
-            _pool.addSequence(sequence7);
+            _pool.addSequence(sequence);
 
-            sequence7 = new SequenceFromFunc(() =>
+            sequence = new SequenceFromFunc(() =>
             {
                 Sequence _sequence = new Sequence();
 
@@ -282,7 +282,7 @@ namespace GameDesign
 
                 return _sequence;
             }, 2, "no-description");
-            _pool.addSequence(sequence7);
+            _pool.addSequence(sequence);
 
             return _pool;
         }
