@@ -185,9 +185,9 @@ namespace GameDesign
 			cycle_blackwhite = new SequenceFromFunc(()=>{
 				Sequence newSequence = new Sequence();
 				color = TokenHandle.getRandomColor (_randomGenerator);
-				IRoomGenerator room1k = new RoomFromFuncs(new RoomRule(new List<Token>{(Token)color}), doors_onlyOneColorSol(_randomGenerator, (Token)color));
-				newSequence.addRoom(room1k);
-				newSequence.addRoom(room1k);		
+				IRoomGenerator room = new RoomFromFuncs(new RoomRule(new List<Token>{(Token)color}), doors_onlyOneColorSol(_randomGenerator, (Token)color));
+				newSequence.addRoom(room);
+				newSequence.addRoom(room);		
 				newSequence.addRoom(  new RoomFromFuncs(new RoomRule(new List<Token>{Token.not, (Token)color}), doors_onlyOneColorSol(_randomGenerator, (Token)color))  );
 				return newSequence;},3,"no-description");
 			myPool.addSequence( cycle_blackwhite);
@@ -196,11 +196,11 @@ namespace GameDesign
 				Sequence newSequence = new Sequence();
 				color = TokenHandle.getRandomColor (_randomGenerator);
 
-				IRoomGenerator room1k = new RoomFromFuncs(new RoomRule(new List<Token>{(Token)color}), doors_onlyThreeColorSol(_randomGenerator, (Token)color));
-				newSequence.addRoom(room1k);
+				IRoomGenerator room = new RoomFromFuncs(new RoomRule(new List<Token>{(Token)color}), doors_onlyThreeColorSol(_randomGenerator, (Token)color));
+				newSequence.addRoom(room);
 
-				room1k = new RoomFromFuncs(new RoomRule(new List<Token>{Token.not, (Token)color}), doors_onlyThreeColorSol(_randomGenerator, (Token)color));
-				newSequence.addRoom(room1k);		
+				room = new RoomFromFuncs(new RoomRule(new List<Token>{Token.not, (Token)color}), doors_onlyThreeColorSol(_randomGenerator, (Token)color));
+				newSequence.addRoom(room);		
 
 				return newSequence;},2,"no-description");
 			myPool.addSequence( cycle_blackwhite);
