@@ -48,7 +48,7 @@ namespace GameDesign{
 				direction = TokenHandle.getRandomDirection(_randomGenerator);
 				color = TokenHandle.getRandomColor(_randomGenerator);
 				color2 = TokenHandle.getRandomColorBut(_randomGenerator, color);
-				Token[] doorColors_isSingleDirection = new Token[] {color, color, color2, Token.white};
+				Token[] doorColors_isColor_or_color = new Token[] {color, color, color2, Token.white};
 				levelSequence.addRoom(new Token[]{
 					Token.lie, 
 					direction}
@@ -60,7 +60,7 @@ namespace GameDesign{
 							color,
 							Token.or,
 							color2}), 
-						doorColors_isSingleDirection));
+						doorColors_isColor_or_color));
 				return levelSequence;
 			}, 2, "no-description");
 			sp.addSequence (sequenceGenerator);
@@ -364,7 +364,7 @@ namespace GameDesign{
 				direction = TokenHandle.getRandomDirection(_randomGenerator);
 				color = TokenHandle.getRandomColor(_randomGenerator);
 				color2 = TokenHandle.getRandomColorBut(_randomGenerator, color);
-				Token[] doorColors_isColor_or_nothing = new Token[] {color, color, color, color2};
+				Token[] doorColors_isColor_or_color = new Token[] {color, color, color, color2};
 				levelSequence.addRoom(
 					new RoomFromFuncs (
 						new RoomRule(new List<Token>{
@@ -372,7 +372,7 @@ namespace GameDesign{
 							color,
 							Token.or,
 							color2}), 
-						WorldColor.doors_shuffleDoors (_randomGenerator, doorColors_isColor_or_nothing),
+						WorldColor.doors_shuffleDoors (_randomGenerator, doorColors_isColor_or_color),
 						new Token[]{Token.white, color2, color, color}));
 				return levelSequence;
 			}, 1, "no-description");
