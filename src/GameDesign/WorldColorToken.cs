@@ -63,8 +63,8 @@ namespace GameDesign {
                     RoomFromFuncs.RoomDoorFunc doorFunc;
                     // We require sol info
                     if (directionOrColor.getTokenType() == TokenType.color) {
-                        TokenHandle avoid2 = TokenHandle.getRandomColorBut(_randomGenerator, directionOrColor);
-                        doorFunc = WorldColor.doors_atLeastOneColorSol(_randomGenerator, avoid2);
+                        TokenHandle otherColor = TokenHandle.getRandomColorBut(_randomGenerator, directionOrColor);
+                        doorFunc = WorldColor.doors_atLeastOneColorSol(_randomGenerator, otherColor);
 
                     }
                     // We allow for full random
