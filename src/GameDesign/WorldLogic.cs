@@ -162,10 +162,10 @@ namespace GameDesign
 				Sequence newSequence = new Sequence();
 				color = TokenHandle.getRandomColor (_randomGenerator);
 				direction = TokenHandle.getRandomDirection (_randomGenerator);
-				Token[] colorsO = new Token[]{(Token)color,(Token)color,(Token)color,(Token)color};
+				Token[] colors = new Token[]{(Token)color,(Token)color,(Token)color,(Token)color};
 				Token dir1 = TokenHandle.getRandomDirectionBut(_randomGenerator,direction.getDirection()).getDirection();
-				colorsO[(int)dir1] = (Token)TokenHandle.getRandomColorBut(_randomGenerator, (Token)color);
-				newSequence.addRoom(  new RoomDescription(new RoomRule(new List<Token>{Token.not,(Token)direction, Token.and, Token.not, (Token)color}), colorsO  )  );
+				colors[(int)dir1] = (Token)TokenHandle.getRandomColorBut(_randomGenerator, (Token)color);
+				newSequence.addRoom(  new RoomDescription(new RoomRule(new List<Token>{Token.not,(Token)direction, Token.and, Token.not, (Token)color}), colors  )  );
 
 				return newSequence;},1,"no-description");
 			myPool.addSequence( cycle_not);
