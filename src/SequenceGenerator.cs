@@ -568,7 +568,7 @@ public class TokenHandle {
         int chosenPosition = _randomizer.range(0, l_colors.Count);  //Random 
         Token chosenToken = l_colors.ElementAt(chosenPosition);			//Choose the Random colo
 
-        return (Token)chosenToken;
+        return chosenToken;
     }
 
     //return a random color in a given list of color (but the one specified in the list)
@@ -585,7 +585,7 @@ public class TokenHandle {
             chosenToken = Token.white;
         }
 
-        return (Token)chosenToken;
+        return chosenToken;
     }
 
     public static TokenHandle getRandomLogic(Randomizer _randomizer) {
