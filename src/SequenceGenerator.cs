@@ -118,8 +118,7 @@ public class RoomDescription : IRoomGenerator {
 
     public bool isGood(Token _direction) {          //takes the direction and tells if it is good or not 
         Token color = this.getColorOf(_direction);          //get the color of the door for that direction
-        bool _isGood = m_rule.isGood(_direction, color);                //look in the rule to see if the door is ok
-        return _isGood;                                 //retourne "true" si la porte est bonne
+        return m_rule.isGood(_direction, color);                //look in the rule to see if the door is ok
     }
 
     public bool isImpossible() {                         //says if the room is a configuration 
@@ -288,9 +287,7 @@ public class RoomRule {
     }
 
     public bool isGood(Token _direction, Token _color) {
-        bool _isGood = this.checkDirections(_direction, _color);
-
-        return _isGood;
+        return this.checkDirections(_direction, _color);
     }
 
     public bool isALie() {
@@ -413,9 +410,8 @@ public class RoomRule {
         bool isGood = false;
 
         if (mi_logicalIndex > 0) {
-            int logicalIndex = mi_logicalIndex;
             int len = ml_tokens.Count - 1 - mi_logicalIndex;
-            List<TokenHandle> l_tokensL = ml_tokens.GetRange(0, logicalIndex);
+            List<TokenHandle> l_tokensL = ml_tokens.GetRange(0, mi_logicalIndex);
             List<TokenHandle> l_tokensR = ml_tokens.GetRange(mi_logicalIndex + 1, len);
             if (mb_liar) {
                 l_tokensL.Insert(0, Token.not);
@@ -432,8 +428,7 @@ public class RoomRule {
                     break;
             }
         } else if (mi_thenIndex > 0) {
-            int thenIndex = mi_thenIndex;
-            List<TokenHandle> l_tokensT = ml_tokens.GetRange(0, thenIndex);
+            List<TokenHandle> l_tokensT = ml_tokens.GetRange(0, mi_thenIndex);
             if (mb_liar) {
                 l_tokensT.Insert(0, Token.not);
             }
