@@ -572,10 +572,10 @@ public class TokenHandle {
         Token chosenToken;
         if (_colors.Count <= 3) {
             List<Token> l_colors = new List<Token>() { Token.blue, Token.red, Token.green, Token.yellow };			//default list of possible color
-            List<Token> l_colorSorted = l_colors.Except(_colors).ToList();
+            List<Token> l_remainingColors = l_colors.Except(_colors).ToList();
 
-            int chosenPosition = _randomizer.range(0, l_colorSorted.Count);  //Random 
-            chosenToken = l_colorSorted.ElementAt(chosenPosition);          //Choose the Random colo
+            int chosenPosition = _randomizer.range(0, l_remainingColors.Count);  //Random 
+            chosenToken = l_remainingColors.ElementAt(chosenPosition);          //Choose the Random colo
         } else {
             chosenToken = Token.white;
         }
