@@ -489,8 +489,7 @@ public class GameRoomGenerator
             }
 
             //recompute the liste of room
-            List<int> ll = ml_roomByPool;
-            ll[poolIdPrevious] -= lSequence.getLength();
+            ml_roomByPool[poolIdPrevious] -= lSequence.getLength();
 
             if (isPoolFromSameWorld(i_lastWorldPool, poolId))
             {
