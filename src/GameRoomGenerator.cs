@@ -521,7 +521,7 @@ public class GameRoomGenerator
         return Mathf.CeilToInt(_lastPoolindex / i_levelToWorldStep) == Mathf.CeilToInt(_newPoolIndex / i_levelToWorldStep);
     }
 
-    private bool canGetFromAnotherWorldPool(int _newPoolIndex)
+    private bool canGetFromAnotherWorldPool(int _lastPoolIndex)
     {
         bool l_result = false;
 
@@ -529,7 +529,7 @@ public class GameRoomGenerator
         for (int i = 0; i < ml_roomByPool.Count; ++i)
         {
             bool lb_poolNotEmpty = ml_roomByPool[i] > 0;
-            bool lb_poolFromSameWorld = Mathf.CeilToInt(i / i_levelToWorldStep) == Mathf.CeilToInt(_newPoolIndex / i_levelToWorldStep);
+            bool lb_poolFromSameWorld = Mathf.CeilToInt(i / i_levelToWorldStep) == Mathf.CeilToInt(_lastPoolIndex / i_levelToWorldStep);
 
             if (lb_poolNotEmpty && !lb_poolFromSameWorld)
             {
