@@ -503,12 +503,12 @@ public class GameRoomGenerator
         }
         else
         {
-            int lin_poolNEP = firstNonEmptyPool();
-            if (lin_poolNEP > -1)
+            int li_lastNonEmptyPool = lastNonEmptyPool();
+            if (li_lastNonEmptyPool > -1)
             {
                 throw new Exception("No More Rooms ! For pool " + Mathf.CeilToInt(poolId / i_levelToWorldStep) + " - " + (poolId % i_levelToWorldStep) +
-                    " but there is still " + ml_roomByPool[lin_poolNEP] + " room in pool "
-                     + Mathf.CeilToInt(lin_poolNEP / i_levelToWorldStep) + " - " + (lin_poolNEP % i_levelToWorldStep));
+                    " but there is still " + ml_roomByPool[li_lastNonEmptyPool] + " room in pool "
+                     + Mathf.CeilToInt(li_lastNonEmptyPool / i_levelToWorldStep) + " - " + (li_lastNonEmptyPool % i_levelToWorldStep));
             }
         }
 
@@ -541,7 +541,7 @@ public class GameRoomGenerator
         return l_result;
     }
 
-    private int firstNonEmptyPool()
+    private int lastNonEmptyPool()
     {
         int li_result = -1;
 
