@@ -560,13 +560,13 @@ public class GameRoomGenerator
 
     private SequencePool getPool(int _index)
     {
-        RoomIndex lsrc = new RoomIndex(ml_roomCountByLevel);
-        lsrc.nextLevel();
+        RoomIndex lPosition = new RoomIndex(ml_roomCountByLevel);
+        lPosition.nextLevel();
         for (int i = 0; i < _index; ++i)
         {
-            lsrc.nextLevel();
+            lPosition.nextLevel();
         }
 
-        return ml_sequencePoolByLevel[lsrc.mi_world][lsrc.mi_level];
+        return ml_sequencePoolByLevel[lPosition.mi_world][lPosition.mi_level];
     }
 }
