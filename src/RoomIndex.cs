@@ -80,7 +80,7 @@ public class RoomIndex {
     /// </summary>
     /// <returns>false if no more levels</returns>
     public bool nextLevel() {
-        bool go_next = false;
+        bool end_reached = false;
         if (mi_room == -1) {
             mi_room = 0;
         } else {
@@ -89,13 +89,13 @@ public class RoomIndex {
             mi_previous_level = mi_level;
             mi_level++;
             if (mi_level >= maxIndex) {											//no more level --> go to next world
-                go_next = !nextWorld();
+                end_reached = !nextWorld();
             } else {
-                go_next = false;
+                end_reached = false;
             }
         }
 
-        return !go_next;
+        return !end_reached;
     }
 
     /// <summary>
