@@ -91,7 +91,7 @@ public class GenerateRunnerPart : MonoBehaviour
             }
         }
 
-        for (int j=0; j<(int)bodyPart.Count; ++j)
+        for (int j=0; j<bodyPart.Count; ++j)
         {
             float randFX = Random.Range(-forceImpulse, forceImpulse);
             float randFY = Random.Range(-forceImpulse, forceImpulse);
@@ -128,7 +128,7 @@ public class GenerateRunnerPart : MonoBehaviour
         int maxFrame = 0;
         float maxTime = 0.0f;
 
-        for (int j=0; j<(int)bodyPart.Count; ++j)
+        for (int j=0; j<bodyPart.Count; ++j)
         {
             if (bodyPart[j]!=null)
             {
@@ -138,7 +138,7 @@ public class GenerateRunnerPart : MonoBehaviour
             }
         }
 
-        for (int j=0; j<(int)bodyPart.Count; ++j)
+        for (int j=0; j<bodyPart.Count; ++j)
         {
             if(bodyPart[j]!=null)
             {
