@@ -76,9 +76,9 @@ public class PlayerControler : MonoBehaviour
         {
             hasHit = true;
             timeAtGameOver = animationLength;
-            bool validDoor = cubeController.changeRoom(other.gameObject);
+            bool wrongDoor = cubeController.changeRoom(other.gameObject);
 
-            if (!validDoor)
+            if (!wrongDoor)
             {
                 if (LevelData.audio_on)
                 {
