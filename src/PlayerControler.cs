@@ -132,12 +132,12 @@ public class PlayerControler : MonoBehaviour
 
     public bool isRunning()
     {
-        return animationTimer > 0 && isMoving; ;
+        return animationTimer > 0 && isMoving;
     }
 
     public bool reenterOrrewinding()
     {
-        return animationTimer > 0 && !isMoving && slowDown; ;
+        return animationTimer > 0 && !isMoving && slowDown;
     }
 
     public Token getDirection()
