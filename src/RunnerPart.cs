@@ -40,12 +40,12 @@ public class RunnerPart : MonoBehaviour
         if(record)
         {
         
-	        int currentFrame = recordedPosition.Count-1;
+	        int lastFrame = recordedPosition.Count-1;
         
             Vector3 difference = new Vector3(1.0f,1.0f,1.0f);
         
-            if (currentFrame >= 0)
-                difference = transform.position - recordedPosition[currentFrame];
+            if (lastFrame >= 0)
+                difference = transform.position - recordedPosition[lastFrame];
         
 	        if (difference.magnitude>_epsilon)
 	        {
