@@ -6,7 +6,7 @@ public class Door : MonoBehaviour
     float alphaTimer;
     public GameObject doorBlock;
 
-    Token directionDir;
+    Token m_direction;
     Token m_color;
 
     float _defaultDoorScale = 0.08f;
@@ -81,12 +81,12 @@ public class Door : MonoBehaviour
 
     public void setDirection(Token direction)
     {
-        directionDir = direction;
+        m_direction = direction;
     }
 
     public Token getDirection()
     {
-        return directionDir;
+        return m_direction;
     }
 
     public void setColor(Token _color)
