@@ -775,11 +775,11 @@ public class LevelManager : CubeManager
     {
         deactivateContinuePanel(1);
         deactivateGameOver();
-        int oldLife = 1;
-        int oldPoint = LevelData.getLives();
-        int newPoint = oldPoint - oldLife;
-        LevelData.setLives(newPoint);
-        lifeHandler.removeLifeNow(oldLife);
+        int livesUsed = 1;
+        int oldLives = LevelData.getLives();
+        int newLives = oldLives - livesUsed;
+        LevelData.setLives(newLives);
+        lifeHandler.removeLifeNow(livesUsed);
         this.continueUsed++;
         StartCoroutine(continueGame(true));
     }
