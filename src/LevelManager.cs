@@ -634,12 +634,12 @@ public class LevelManager : CubeManager
 
     private bool hasToShowInterstitial(int _currentRoom)
     {
-        bool currentRoomIsZero = _currentRoom < 0;
+        bool currentRoomIsNegative = _currentRoom < 0;
         bool rateReached = interstitialShown == showInterstitalRate;
 
         interstitialShown = !rateReached ? ++interstitialShown : 0;
 
-        return currentRoomIsZero ? false : rateReached;
+        return currentRoomIsNegative ? false : rateReached;
     }
 
     public IEnumerator launchContinuePanel()
