@@ -626,7 +626,6 @@ public class LevelManager : CubeManager
             && LevelType.story == LevelData.lt_levelType;
         bool diedInAtLestOneLevel = LevelData.hasDiedAtLeastOnce();
         bool rateReached = continuShown == showContinueButtonRate;
-        bool currentRoomIsZero = _currentRoom == 0;
         continuShown = !rateReached ? ++continuShown : 0;
 
         return (firstGameOver || !diedInAtLestOneLevel) ? false : rateReached;
