@@ -490,8 +490,7 @@ public class LevelManager : CubeManager
         //send internal data on room count, level and world count
         PlayerStatistics.addGameOver(LevelData.lt_levelType, LevelData.si_selectedWorld, LevelData.si_selectedLevel);
 
-        string dieAchievement = string.Empty;
-        dieAchievement = "YOUR_ACHIEVEMENT_ID"; // Serieux Dommage
+        string dieAchievement = "YOUR_ACHIEVEMENT_ID"; // Serieux Dommage
         SocialGameHandler.incrementAchievement(dieAchievement, 1.0f, 1000.0f);
         this.activateGameOver(roomCounter);
         int roomForFacebook = m_roomGenerator.getCurrentRoom();
