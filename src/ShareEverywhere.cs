@@ -23,8 +23,8 @@ public class ShareEverywhere : MonoBehaviour {
 	
 	public void shareOnOtherLink(GameObject button){
 		Vector2 buttonPosition = RectTransformUtility.WorldToScreenPoint(null, button.transform.position);
-		string linkTitle = _shareMessage + _newline + _shareAppStoreLink + _newline + _shareGooglePlayLink;
-		_nativeShareOther.ShareLinkText(linkTitle, _shareGooglePlayLink, _shareTitle, buttonPosition);
+		string shareText = _shareMessage + _newline + _shareAppStoreLink + _newline + _shareGooglePlayLink;
+		_nativeShareOther.ShareLinkText(shareText, _shareGooglePlayLink, _shareTitle, buttonPosition);
 		
 	}
 	
