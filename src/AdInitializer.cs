@@ -82,22 +82,22 @@ public class AdInitializer : MonoBehaviour {
 
     public bool Show(AdType _adtype)
     {
-        bool addDisplayed = false;
+        bool adDisplayed = false;
         Debug.Log("Ad shown "+ _adtype);
         
         switch (_adtype)
         {
             case AdType.video:
-                addDisplayed = _videoHandler.Show();
+                adDisplayed = _videoHandler.Show();
                 break;
             case AdType.interstitial:
-                addDisplayed = _interstitialHandler.Show();
+                adDisplayed = _interstitialHandler.Show();
                 break;
             default:
                 break;
         }
 
-        return addDisplayed;
+        return adDisplayed;
     }
 
     public void AddRewardEventHandler(EventHandler<GoogleMobileAds.Api.Reward> _eventHandler)
