@@ -226,7 +226,7 @@ public class InterstitialHandler
             return;
         }
 
-        string interstialId =
+        string interstitialId =
                         "YOUR_INTERSTITIAL_AD_UNIT_ID";
 
         if (this.interstitial != null)
@@ -234,7 +234,7 @@ public class InterstitialHandler
             this.interstitial.Destroy();
         }
         this.interstitial = null;
-        this.interstitial = new InterstitialAd(interstialId);
+        this.interstitial = new InterstitialAd(interstitialId);
         this.interstitial.OnAdLoaded += HandleInterstitialLoaded;
         this.interstitial.OnAdFailedToLoad += HandleInterstitialFailedToLoad;
         this.interstitial.OnAdOpening += HandleInterstitialOpened;
