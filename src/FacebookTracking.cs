@@ -13,7 +13,7 @@ public class FacebookTracking : MonoBehaviour
 
 	bool jailBroken;
 
-    private static InitDelegate jf;
+    private static InitDelegate initDelegate;
 
     private void Awake()
     {
