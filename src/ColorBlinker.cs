@@ -98,7 +98,7 @@ public class ColorBlinker : MonoBehaviour
 
             float fAnimator = mf_elapsed / (mf_blinkDuration / 2f);
             int i = (int)fAnimator;
-            fAnimator -= (int)i;
+            fAnimator -= i;
 
             if (i % 2 == 1)
                 fAnimator = 1 - fAnimator;

@@ -30,7 +30,7 @@ public class TimeCounter : MonoBehaviour
 		int minutes = (int)Mathf.Floor ((remainingTime - (hours*3600)) / 60);
 		int seconds = (int)Mathf.Floor (remainingTime - (hours*3600) - (minutes * 60));
 
-		string formattedTime = (hours < 10 ? "0" + hours : "" + hours) + ":" + (minutes < 10 ? "0" + minutes : ""+minutes) + ":" + (seconds < 10 ? "0" + (int)seconds : ""+(int)seconds);
+		string formattedTime = (hours < 10 ? "0" + hours : "" + hours) + ":" + (minutes < 10 ? "0" + minutes : ""+minutes) + ":" + (seconds < 10 ? "0" + seconds : ""+seconds);
 
 		return formattedTime;
 	}
@@ -56,7 +56,7 @@ public class TimeCounter : MonoBehaviour
 
 	public float getRemainingSeconds ()
 	{
-		return (float)timerDurationInSeconds - getElapsedSeconds ();
+		return timerDurationInSeconds - getElapsedSeconds ();
 	}
 
 	public string getFormattedDuration(){
