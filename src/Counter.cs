@@ -50,8 +50,7 @@ public class Counter : MonoBehaviour {
 				b_started = false; 
 				enabled = false;
 			} else if (seconds > 0){
-				int currentSeconds = i_startSeconds - seconds; 
-				t_displayText.text = currentSeconds.ToString();
+				t_displayText.text = (i_startSeconds - seconds).ToString();
 				
 			}
 		}

@@ -7,8 +7,7 @@ public class OpenClose : MonoBehaviour {
 	float factor = -0.01f;
 	// Update is called once per frame
 	void Update () {
-		Vector3 vect = this.transform.position - new Vector3 (dirX * factor, dirY * factor, 0);
-		transform.position = vect;
+		transform.position = this.transform.position - new Vector3 (dirX * factor, dirY * factor, 0);
 
 		quantity += factor;
 

@@ -30,9 +30,7 @@ public class TimeCounter : MonoBehaviour
 		int minutes = (int)Mathf.Floor ((remainingTime - (hours*3600)) / 60);
 		int seconds = (int)Mathf.Floor (remainingTime - (hours*3600) - (minutes * 60));
 
-		string formattedTime = (hours < 10 ? "0" + hours : "" + hours) + ":" + (minutes < 10 ? "0" + minutes : ""+minutes) + ":" + (seconds < 10 ? "0" + seconds : ""+seconds);
-
-		return formattedTime;
+		return (hours < 10 ? "0" + hours : "" + hours) + ":" + (minutes < 10 ? "0" + minutes : ""+minutes) + ":" + (seconds < 10 ? "0" + seconds : ""+seconds);
 	}
 
 	public void setStartTime(System.DateTime _time){
@@ -45,13 +43,11 @@ public class TimeCounter : MonoBehaviour
 
 	public bool isStartInTheFuture ()
 	{
-		float sec = getRemainingSeconds ();
-		return sec > timerDurationInSeconds;
+		return getRemainingSeconds () > timerDurationInSeconds;
 	}
 
 	public bool isTimerElapsed(){
-		float sec = getRemainingSeconds ();
-		return sec <= 0;
+		return getRemainingSeconds () <= 0;
 	}
 
 	public float getRemainingSeconds ()
