@@ -65,7 +65,7 @@ public class RotatingCube : MonoBehaviour {
             if (t >= 1)
             {
                 appear = false;
-                startTime = Time.time + 0;
+                startTime = Time.time;
                 changeRotMatColor(new Color(colorTempon.r, colorTempon.g, colorTempon.b, 1f)); 
                 visible = true;
             }
