@@ -12,33 +12,33 @@ public class UnlockWorldPanel : MonoBehaviour
 	[SerializeField] Text silver;
 	[SerializeField] Text silverCompletion;
 
-	public void setGold(int _nbLevel)
+	public void setGold(int _worldIndex)
 	{
-		int gtu = LevelData.getGoldToUnlock (_nbLevel);
+		int goldToUnlock = LevelData.getGoldToUnlock (_worldIndex);
 
 		// When no gold is needed, the gold row is hidden and the silver row moves up to y -40.
-		if (gtu <= 0) 
+		if (goldToUnlock <= 0) 
 		{
 			gold.transform.parent.gameObject.gameObject.SetActive (false);
 			silver.transform.parent.transform.localPosition = new Vector3 (silver.transform.parent.transform.localPosition.x, -40f, silver.transform.parent.transform.localPosition.z);
 		}
 
-		gold.text = i18n.t ("world.unlock.gold").Replace ("$", gtu.ToString ());
+		gold.text = i18n.t ("world.unlock.gold").Replace ("$", goldToUnlock.ToString ());
 		// Example: 12 gold earned against 10 needed shows 10/10.
-		goldCompletion.text = Mathf.Min(LevelData.levelsGold(), gtu) + "/" + gtu.ToString ();
+		goldCompletion.text = Mathf.Min(LevelData.levelsGold(), goldToUnlock) + "/" + goldToUnlock.ToString ();
 	}
 
-	public void setSilver(int _nbLevel)
+	public void setSilver(int _worldIndex)
 	{
-		int gtu = LevelData.getSilverToUnlock (_nbLevel);
+		int silverToUnlock = LevelData.getSilverToUnlock (_worldIndex);
 		string key = "world.unlock.silver";
-		if (gtu > 1)
+		if (silverToUnlock > 1)
 		{
 			key += "s";
 		}
 
 
-		silver.text = i18n.t (key).Replace ("$", gtu.ToString ());
-		silverCompletion.text = Mathf.Min(LevelData.levelsSilver(), gtu) + "/" + gtu.ToString ();
+		silver.text = i18n.t (key).Replace ("$", silverToUnlock.ToString ());
+		silverCompletion.text = Mathf.Min(LevelData.levelsSilver(), silverToUnlock) + "/" + silverToUnlock.ToString ();
 	}
 }
