@@ -19,7 +19,7 @@ public class UnlockWorldPanel : MonoBehaviour
 		// When no gold is needed, the gold row is hidden and the silver row moves up to y -40.
 		if (goldToUnlock <= 0) 
 		{
-			gold.transform.parent.gameObject.gameObject.SetActive (false);
+			gold.transform.parent.gameObject.SetActive (false);
 			silver.transform.parent.transform.localPosition = new Vector3 (silver.transform.parent.transform.localPosition.x, -40f, silver.transform.parent.transform.localPosition.z);
 		}
 
