@@ -69,9 +69,7 @@ public class SplashScreen : MonoBehaviour
 		
 	private AdRequest createAdRequest()
 	{
-		AdRequest.Builder a = new AdRequest.Builder ();
-
-		return a.AddExtra ("color_bg", "9B30FF").Build ();
+		return new AdRequest.Builder ().AddExtra ("color_bg", "9B30FF").Build ();
 	}
 
 	public IEnumerator beforeStart()
