@@ -21,7 +21,7 @@ public class SplashScreen : MonoBehaviour
 	/// <summary>
 	/// Set by the four second timeout, so an ad that finishes loading later is not shown.
 	/// </summary>
-	private bool skipInterstitiel;
+	private bool skipInterstitial;
 
     private string adUnitId = "ADMOB_INTERSTITIAL_AD_UNIT_ID";
 
@@ -94,7 +94,7 @@ public class SplashScreen : MonoBehaviour
 	{
 		yield return new WaitForSeconds(4f); //if interstitiel is not loaded after 4 secs, we skip it
 
-		this.skipInterstitiel = true;
+		this.skipInterstitial = true;
 		DestroyInterstitial ();
 		StartCoroutine ("waitBeforeStart2sec");
 	}
@@ -140,7 +140,7 @@ public class SplashScreen : MonoBehaviour
 	public void HandleInterstitialLoaded(object sender, EventArgs args)
 	{
 		Debug.Log ("interstitial loaded");
-		if (this.interstitial != null && !this.skipInterstitiel)
+		if (this.interstitial != null && !this.skipInterstitial)
 		{
 			this.interstitial.Show ();
 			// The ad arrived in time, so the timeout must no longer destroy it.
