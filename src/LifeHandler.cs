@@ -191,10 +191,9 @@ public class LifeHandler : MonoBehaviour
 
     public void setPosition(int position)
     {
-        Vector3 position3 = this.transform.position;
-        Vector3 pos = this.transform.position;
-        position3.Set(pos.x, position, this.transform.position.z);
-        this.transform.position = position3;
+        Vector3 newPosition = this.transform.position;
+        newPosition.Set(newPosition.x, position, this.transform.position.z);
+        this.transform.position = newPosition;
     }
 
     public void setAdHandler(AdInitializer _adHandler)
