@@ -72,12 +72,12 @@ public class LifeHandler : MonoBehaviour
 
             displayedLives += sign * Time.deltaTime * speed;
             displayedLives = Mathf.Max(0, displayedLives);
-            string currentScore = Mathf.RoundToInt(displayedLives).ToString();
+            string currentLives = Mathf.RoundToInt(displayedLives).ToString();
             if (lifeText != null)
             {
-                if (lifeText.text != currentScore)
+                if (lifeText.text != currentLives)
                 {
-                    lifeText.text = currentScore;
+                    lifeText.text = currentLives;
                     upScale = 1.3f;
                     resizeStep = 0;
                 }
