@@ -47,26 +47,26 @@ public class LevelCubeMenu : MonoBehaviour {
             isLocked = true;
         }
 
-        string method;
+        string difficultyKey;
 
         switch (mi_difficulty)
         {
             case 0:   
-                method = "easy"; 
+                difficultyKey = "easy"; 
                 break;
             case 1:   
-                method = "medium"; 
+                difficultyKey = "medium"; 
                 break;
             case 2:   
-                method = "hard"; 
+                difficultyKey = "hard"; 
                 break;
             default: 
-                method = "unknown"; 
+                difficultyKey = "unknown"; 
                 break;
         }
 
-        mtxt_roomDifficultyLocked.text = i18n.t("world." + method);
-        mtxt_roomDifficultyUnlocked.text = i18n.t("world." + method);
+        mtxt_roomDifficultyLocked.text = i18n.t("world." + difficultyKey);
+        mtxt_roomDifficultyUnlocked.text = i18n.t("world." + difficultyKey);
         mtxt_roomCount.text = "" + _roomCount;
         if (_status>0)
         {
