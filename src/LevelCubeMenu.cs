@@ -20,12 +20,12 @@ public class LevelCubeMenu : MonoBehaviour {
     [SerializeField]
     AudioSource _audioSource;
 
-    bool intialization = true;
+    bool initialization = true;
 
     public void initialize(int _roomCount, int _status, int _difficulty)
     {
         mi_difficulty = _difficulty;
-        intialization = false;
+        initialization = false;
         if (_status == 1)
         {
             GetComponent<Animator>().SetBool("unlocked", true);
@@ -34,7 +34,7 @@ public class LevelCubeMenu : MonoBehaviour {
         }
         else if(_status >= 2)
         {
-            intialization = true;
+            initialization = true;
             validated(_status);
             GetComponent<Animator>().SetBool("initialized",false);
 
@@ -164,12 +164,12 @@ public class LevelCubeMenu : MonoBehaviour {
 
     public void playValidateSound()
     {
-        if (!intialization)
+        if (!initialization)
         {
             if (LevelData.audio_on)
                 GetComponent<AudioSource>().Play();
         }
         else
-            intialization = false;
+            initialization = false;
     }
 }
