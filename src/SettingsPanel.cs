@@ -100,26 +100,26 @@ public class SettingsPanel : MonoBehaviour
 	/// </summary>
 	public void refreshAllText()
 	{
-		UITextTranslation[] uiF = GameObject.FindObjectsOfType<UITextTranslation> ();
-		foreach(UITextTranslation i in uiF)
+		UITextTranslation[] translations = GameObject.FindObjectsOfType<UITextTranslation> ();
+		foreach(UITextTranslation translation in translations)
 		{
-			i.refresh ();
+			translation.refresh ();
 		}
 
 		GameObject go = GameObject.FindWithTag ("UIPanel");
 
-		uiF = go.GetComponentsInChildren<UITextTranslation>(true);
-		foreach(UITextTranslation i in uiF)
+		translations = go.GetComponentsInChildren<UITextTranslation>(true);
+		foreach(UITextTranslation translation in translations)
 		{
-			i.refresh ();
+			translation.refresh ();
 		}
 
 		go.GetComponentInChildren<InvitButton> (true).refresh ();
 
 		WorldMenu[] listWorld = GameObject.FindObjectsOfType<WorldMenu> ();
-		foreach (WorldMenu p in listWorld) 
+		foreach (WorldMenu worldMenu in listWorld) 
 		{
-			p.updateRemainingLevel ();
+			worldMenu.updateRemainingLevel ();
 		}
 	}
 
