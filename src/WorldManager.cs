@@ -546,7 +546,7 @@ public class WorldManager : RootManager
 		swipeAllowed = false;
 		if (LevelData.getUnlockedWorld () [_selectedWorld] [_finishedLevel] < 2
 			|| (LevelData.getUnlockedWorld () [_selectedWorld] [_finishedLevel] == 2 && _finishedLevel_complete == 3)) {
-			StartCoroutine ("showValidateLevel", new float[] { (float)_finishedLevel, _delay, _finishedLevel_complete, _selectedWorld });
+			StartCoroutine ("showValidateLevel", new float[] { _finishedLevel, _delay, _finishedLevel_complete, _selectedWorld });
 			LevelData.validateLevel (_selectedWorld, _finishedLevel, _finishedLevel_complete);
 			unlockAchivement (_finishedLevel, _selectedWorld);
 			if (_adHandler != null && _adHandler.GetComponent<FacebookTracking> () != null) {
