@@ -1,4 +1,4 @@
-// The game's jobs from the menu as a person plays them: a story level, game over and retry, the continue,
+// The game from the menu as a person plays it: a story level, game over and retry, the continue,
 // finishing a level, endless mode, pause and resume, colour-blind indicators; and a second endless game over.
 using System.Collections.Generic;
 using System.Globalization;

@@ -1,4 +1,4 @@
-// The menu's jobs from the start (splash, home, worlds, daily gift, free life, rating, settings, audio,
+// The menu from the start (splash, home, worlds, daily gift, free life, rating, settings, audio,
 // leaderboard, reset, save and load across two runs of the start program, analytics) and the unlock rules.
 using System;
 using System.Diagnostics;

@@ -1,4 +1,4 @@
-// The service jobs: ads (9), store (10), share (17), debug helpers (23), a sequence from a written rule (24),
+// The services: ads, store, share, debug helpers, a sequence from a written rule,
 // and a room rule's sentence read through i18n.
 using System.Linq;
 using System.Reflection;
@@ -52,7 +52,7 @@ public class ServiceTests
 		}
 	}
 
-	// job 9: the banner from the start and an interstitial when the continue after a game over is declined; a no-ads player gets neither
+	// the banner from the start and an interstitial when the continue after a game over is declined; a no-ads player gets neither
 	[Fact]
 	public void AdsShowUntilThePlayerHasNoAds()
 	{
@@ -86,7 +86,7 @@ public class ServiceTests
 		Assert.Contains("[ads] interstitial shown", Play.Do("LevelManager.deactivateContinuePanel 0", "wait 1"));
 	}
 
-	// job 10: the shop's buttons carry their packs' prices and show once the store is reached (offline it says so);
+	// the shop's buttons carry their packs' prices and show once the store is reached (offline it says so);
 	// a purchase is declined with no lives added, and paid (in tests only) it adds the pack's lives and removes the ads
 	[Fact]
 	public void TheShopSellsLifePacksOnlyWhenPaid()
@@ -119,7 +119,7 @@ public class ServiceTests
 		Assert.Contains("LifeText: 45", Play.Screen());
 	}
 
-	// job 10: the continue panel sells the emergency pack at its price; paid, its 15 lives come in and one of them
+	// the continue panel sells the emergency pack at its price; paid, its 15 lives come in and one of them
 	// continues the run
 	[Fact]
 	public void TheContinuePanelSellsTheEmergencyPack()
@@ -137,7 +137,7 @@ public class ServiceTests
 		Assert.Contains("LifeText: 14", Play.Screen());
 	}
 
-	// job 17: at an endless game over the share button writes a screenshot into the data folder and shares it with the
+	// at an endless game over the share button writes a screenshot into the data folder and shares it with the
 	// link two seconds later; the link share shares the links alone
 	[Fact]
 	public void ShareSendsAScreenshotOrTheLink()
@@ -151,7 +151,7 @@ public class ServiceTests
 		Assert.Contains("[share] subject: , link: " + link + ", text: \n" + link + "\n" + link, Play.Do("InGameShareButton.shareOnOtherLink InGameShareButton"));
 	}
 
-	// job 23: Ctrl-click on a level turns it open -> silver -> gold -> locked -> open (WorldMenu.debugRotateState);
+	// Ctrl-click on a level turns it open -> silver -> gold -> locked -> open (WorldMenu.debugRotateState);
 	// the silver one unlocks the next level and world 1 as a finished level would
 	[Fact]
 	public void CtrlClickTurnsALevelThroughItsStates()
@@ -168,7 +168,7 @@ public class ServiceTests
 		Assert.Equal((1, 1), (LevelData.getUnlockedWorld()[0][1], LevelData.getUnlockedWorld()[1][0]));
 	}
 
-	// job 23: autoplay takes the good door of every timed room, so it finishes a level gold
+	// autoplay takes the good door of every timed room, so it finishes a level gold
 	[Fact]
 	public void AutoplayFinishesALevelThroughTheGoodDoors()
 	{
@@ -180,7 +180,7 @@ public class ServiceTests
 		Assert.Equal(3, LevelData.getUnlockedWorld()[0][0]);
 	}
 
-	// job 23: unlocAllkWorld N opens the first level of world N and of every world after it, unlockWorld the world in view
+	// unlocAllkWorld N opens the first level of world N and of every world after it, unlockWorld the world in view
 	[Fact]
 	public void DebugCommandsUnlockWorlds()
 	{
@@ -190,7 +190,7 @@ public class ServiceTests
 		Assert.Contains("world 1: levels 1 0 0", Play.Screen());
 	}
 
-	// job 24: a sequence written as a rule gives its rooms, whose rules compute the good doors (white doors: "red or nothing"
+	// a sequence written as a rule gives its rooms, whose rules compute the good doors (white doors: "red or nothing"
 	// has no good door, only staying)
 	[Fact]
 	public void ASequenceFromAWrittenRuleGivesItsRooms()
