@@ -57,7 +57,7 @@ using UnityEngine.Purchasing.Security;
     private RewardPanel _rewardPanel;
     [SerializeField]
     private PanelAlpha _storePanel;
-    private ContinuePanel _contninuePanel;
+    private ContinuePanel _continuePanel;
     private System.Action initializedCallback;
     private FacebookTracking _fbTracker;
     
@@ -296,7 +296,7 @@ using UnityEngine.Purchasing.Security;
     }
 
     public void setContinuePanel(ContinuePanel continuePanel){
-      _contninuePanel = continuePanel;
+      _continuePanel = continuePanel;
     }
 
     public string getProductPrice(string _productId){
@@ -430,8 +430,8 @@ using UnityEngine.Purchasing.Security;
               LevelData.setNoAds(true);
               GetComponent<AdInitializer>().removeAds();
               if(skipAnimation){
-                if(_contninuePanel != null){
-                  _contninuePanel.continueGame(lifes);
+                if(_continuePanel != null){
+                  _continuePanel.continueGame(lifes);
                 }
               } else {
                 if(_rewardPanel != null){
