@@ -424,9 +424,9 @@ using UnityEngine.Purchasing.Security;
             
             if(lifes != -1){
               
-              int q = LevelData.getLives();
-              int z = q + lifes; 
-              LevelData.setLives(z); 
+              int oldLives = LevelData.getLives();
+              int newLives = oldLives + lifes; 
+              LevelData.setLives(newLives); 
               LevelData.setNoAds(true);
               GetComponent<AdInitializer>().removeAds();
               if(skipAnimation){
