@@ -192,7 +192,7 @@ public class LifeHandler : MonoBehaviour
     public void setPosition(int position)
     {
         Vector3 newPosition = this.transform.position;
-        newPosition.Set(newPosition.x, position, this.transform.position.z);
+        newPosition.Set(newPosition.x, position, newPosition.z);
         this.transform.position = newPosition;
     }
 
